@@ -33,6 +33,7 @@ public class LandTurretController : TurretControllerHeli
         {
             bulletController.damage = this.turretDamage;
         }
+        StartCoroutine(RepeatFire());
     }
 
 	
