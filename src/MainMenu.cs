@@ -264,6 +264,8 @@ public class MainMenu : MonoBehaviour
 		data = Methods.loadAndGetLevelData (1, 1);
 		// Keeps running for the life of the menu and animates the dots on the connecting text.
 		StartCoroutine (LoadingAnim ());
+		StartCoroutine (idle ());
+		LoadLeaderboard ();
 
 		
 		if (PreferenceManager.getSoundStatus ()) {
