@@ -452,20 +452,20 @@ public class ShipController : MonoBehaviour
     {
         if (CompareTag("PlayerTank"))
         {
-            // speedLeft and speedRight are halved here but never applied; the wheels get t_speed
-            // and t_brake.
+            // The stored track speeds (keyboard) are halved past top speed and added per side to the
+            // stick's t_speed; the wheels brake with t_brake.
             if (Mathf.Abs(rightMiddle.rpm) > speedMax || Mathf.Abs(leftMiddle.rpm) > speedMax)
             {
                 speedLeft /= 2;
                 speedRight /= 2;
             }
 
-            leftFront.motorTorque = t_speed;
-            leftMiddle.motorTorque = t_speed;
-            leftBack.motorTorque = t_speed;
-            rightFront.motorTorque = t_speed;
-            rightMiddle.motorTorque = t_speed;
-            rightBack.motorTorque = t_speed;
+            leftFront.motorTorque = t_speed + speedLeft;
+            leftMiddle.motorTorque = t_speed + speedLeft;
+            leftBack.motorTorque = t_speed + speedLeft;
+            rightFront.motorTorque = t_speed + speedRight;
+            rightMiddle.motorTorque = t_speed + speedRight;
+            rightBack.motorTorque = t_speed + speedRight;
 
             leftFront.brakeTorque = t_brake;
             leftMiddle.brakeTorque = t_brake;
