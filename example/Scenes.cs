@@ -45,7 +45,7 @@ public static class Scenes
 
 	public static void RegisterAll ()
 	{
-		Explosion = Make ("Explosion", null, typeof (ParticleSystem), typeof (AudioSource));
+		Explosion = Make ("Explosion", null, typeof (ParticleSystem), typeof (AudioSource), typeof (PooledExplosion));
 		Host.Prefab (Explosion);
 		Smoke = Make ("Smoke", null, typeof (ParticleSystem));
 		Host.Prefab (Smoke);
@@ -230,11 +230,14 @@ public static class Scenes
 		sound.TurretFire = sound.TankFire = sound.HitExplosion = sound.Garage = sound.TankMove = sound.Purchase = sound.gameObject.AddComponent<AudioSource> ();
 		// The camera follows the player, the holder shakes, the camera inside looks.
 		Transform player = Make ("Player", root).transform;
+		// What the enemies' guns and LookAtScript aim at by the tag "Player".
+		player.gameObject.tag = "Player";
 		SmoothFollow follow = Add<SmoothFollow> ("CameraFollow", root);
 		follow.target = player;
-		follow.transform.position = new Vector3 (0, 5, -10);
 		CameraEffects holder = Add<CameraEffects> ("CameraHolder", follow.transform, "cameraholder");
 		l.mainCamera = Add<Camera> ("Main Camera", holder.transform, "MainCamera");
+		// Placed after its children are made at its origin, so the holder and the camera sit where it is.
+		follow.transform.position = new Vector3 (0, 5, -10);
 		// The HUD.
 		GameObject hudCamera = Make ("HUDCamera", null, typeof (tempEvent), typeof (Camera));
 		l.hud = Add<HudScript> ("HUD", hudCamera.transform);
@@ -248,6 +251,9 @@ public static class Scenes
 		GameObject sticks = Make ("DoubleJoystick", hudCamera.transform);
 		l.driveStick = Add<UMJDemo_Joystick> ("DriveStick", sticks.transform);
 		l.turretStick = Add<UMJDemo_Joystick> ("TurretStick", sticks.transform);
+		// The twin sticks' places on the screen (as fractions): driving on the left, the turret on the right.
+		l.driveStick.transform.position = new Vector3 (0.2f, 0.3f, 0);
+		l.turretStick.transform.position = new Vector3 (0.8f, 0.3f, 0);
 		sticks.SetActive (false);
 		// The player's ships, all off until the loader turns on the selected one.
 		l.ships = new GameObject[Ships];

@@ -18,7 +18,7 @@ public abstract class GameTest
 
 	protected GameTest ()
 	{
-		Environment.SetEnvironmentVariable ("PLAYERPREFS_PATH", Path.Combine (Path.GetTempPath (), "game-tests-prefs.txt"));
+		Environment.SetEnvironmentVariable ("PLAYERPREFS_PATH", Path.Combine (Path.GetTempPath (), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
 		Host.Quiet = true;
 		Host.Reset ();
 		// The game's own statics (and the services' test switches) back to their first values,
@@ -37,7 +37,7 @@ public abstract class GameTest
 		foreach (KeyValuePair<FieldInfo, object> v in firstValues) {
 			if (!v.Key.IsInitOnly)
 				v.Key.SetValue (null, v.Value);
-			else if (v.Value is IList)
+			if (v.Value is IList && !(v.Value is Array))
 				((IList)v.Value).Clear ();
 			else if (v.Value is IDictionary)
 				((IDictionary)v.Value).Clear ();
