@@ -234,10 +234,13 @@ public static class Scenes
 		player.gameObject.tag = "Player";
 		SmoothFollow follow = Add<SmoothFollow> ("CameraFollow", root);
 		follow.target = player;
+		// A low chase camera, 3 up and 12 behind.
+		follow.height = 3;
+		follow.distance = 12;
 		CameraEffects holder = Add<CameraEffects> ("CameraHolder", follow.transform, "cameraholder");
 		l.mainCamera = Add<Camera> ("Main Camera", holder.transform, "MainCamera");
 		// Placed after its children are made at its origin, so the holder and the camera sit where it is.
-		follow.transform.position = new Vector3 (0, 5, -10);
+		follow.transform.position = new Vector3 (0, 3, -12);
 		// The HUD.
 		GameObject hudCamera = Make ("HUDCamera", null, typeof (tempEvent), typeof (Camera));
 		l.hud = Add<HudScript> ("HUD", hudCamera.transform);
