@@ -135,7 +135,7 @@ public static class Scenes
 	}
 
 	// ---- the main menu ----
-	static readonly string[] menuMessages = { "OnPlayButtonPressed", "OnBackButtonPressed", "OnStoreButtonPressed", "OnUpgradePressed",
+	static readonly string[] menuMessages = { "OnPlayButtonPressed", "OnBackButtonPressed", "OnStoreButtonPressed", "OnUpgradePressed", "UnlockEpisode",
 		"OnLoginPressed", "OnAchievementsPressed", "OnOptionsPressed", "OnOffersPressed", "OnAdCoinsPressed", "OnAdCashPressed",
 		"OnSoundsPressed", "OnMusicPressed", "OnNotificationPressed", "OnRemoveAdsPressed", "OnFBLikePressed", "OnRestorePressed",
 		"OnEnergyPressed", "OnHealthPressed", "OnLeaderboardPressed", "OnEnergyRefillPressed", "OnHealthRefillPressed",

@@ -852,6 +852,14 @@ public class MainMenu : MonoBehaviour
 			StorePrefab.SendMessage ("Rifle3"); break;
 		case 4:
 			StorePrefab.SendMessage ("Rifle4"); break;
+		case 5:
+			StorePrefab.SendMessage ("Rifle5"); break;
+		case 6:
+			StorePrefab.SendMessage ("Rifle6"); break;
+		case 7:
+			StorePrefab.SendMessage ("Rifle7"); break;
+		case 8:
+			StorePrefab.SendMessage ("Rifle8"); break;
 		}
 		
 		// Preselects the highest unlocked level. Level data is indexed from zero, hence level - 1.
@@ -1086,6 +1094,14 @@ public class MainMenu : MonoBehaviour
 				StorePrefab.SendMessage ("Rifle3"); break;
 			case 4:
 				StorePrefab.SendMessage ("Rifle4"); break;
+			case 5:
+				StorePrefab.SendMessage ("Rifle5"); break;
+			case 6:
+				StorePrefab.SendMessage ("Rifle6"); break;
+			case 7:
+				StorePrefab.SendMessage ("Rifle7"); break;
+			case 8:
+				StorePrefab.SendMessage ("Rifle8"); break;
 			}
 		} else if (currentView == MainMenu.View.UPGRADE) {
 			UpgradePanel.SendItemsUpgradeRequest(backFromUpgradeMenu);
@@ -1287,11 +1303,13 @@ public class MainMenu : MonoBehaviour
 	
 	void OnEnergyRefillCanceled ()
 	{
+		isEnergyView = false;
 		Energy.MoveToPostion (1, false, 0f);
 	}
 	
 	void OnHealthRefillCanceled ()
 	{
+		isHealthView = false;
 		Health.MoveToPostion (1, false, 0f);
 	}
 	

@@ -13,6 +13,13 @@ public class TurretController : MonoBehaviour {
 	public float turretDamage = 10f;
 
 	void Start () {
+		// The ship's HealthController holds its firing damage (PlayerAttributesLoader sets the
+		// player's from the saved gun), so a ship's turret takes it.
+		for (Transform t = transform; t != null; t = t.parent)
+		{
+			HealthController ship = t.GetComponent<HealthController>();
+			if (ship != null) { turretDamage = ship.damage; break; }
+		}
 		// Each assigned launcher is given the turret's damage before any firing.
 		foreach (RocketController r in launchers())
 			if (r != null) r.damage = turretDamage;

@@ -169,6 +169,8 @@ public class MenuTests : GameTest
 			for (int j = 0; j < 4; j++)
 				Assert.Equal (j > i, Shown (overlays [j]));
 		}
+		Press ("OnEnergyPressed", 0.1f);
+		Press ("OnEnergyRefillCanceled");
 		Constants.isBackButtonDisabled = true;
 		Tap (KeyCode.Escape);
 		Assert.Equal (MainMenu.View.OPTIONS, M.currentView);
@@ -298,13 +300,13 @@ public class MenuTests : GameTest
 	public void EpisodeTwo_PaidUnlock ()
 	{
 		Menu ();
-		M.SendMessage ("UnlockEpisode");
+		Press ("UnlockEpisode");
 		Seconds (1);
 		Assert.True (M.isIAPView && Shown (M.IAPScreen));
 		Assert.Equal (0, ServerPreference.GetXP ());
 		Assert.False (PreferenceManager.IsEpisodeTwoUnlocked ());
 		ServerPreference.AddGold (580);
-		M.SendMessage ("UnlockEpisode");
+		Press ("UnlockEpisode");
 		Assert.Equal (100, ServerPreference.GetGold ());
 		Assert.Equal ("100", M.coinCurrency.text);
 		Assert.Equal (7000, ServerPreference.GetXP ());
@@ -338,14 +340,16 @@ public class MenuTests : GameTest
 		Assert.True (M.equippedButton.activeSelf && !M.equipButton.activeSelf);
 		Press ("OnStoreButtonPressed");
 		Assert.False (Shown (M.Main2));
-		Constants.setIsGunUnLocked (2, true);
-		Press ("Rifle2", 0);
+		Constants.setIsGunUnLocked (6, true);
+		Press ("Rifle6", 0);
 		Assert.True (M.equipButton.activeSelf && !M.equippedButton.activeSelf);
 		Press ("OnEquipPressed", 0);
-		Assert.Equal (2, PreferenceManager.getSelectedGun ());
+		Assert.Equal (6, PreferenceManager.getSelectedGun ());
 		Assert.True (M.equippedButton.activeSelf && !M.equipButton.activeSelf);
+		Press ("Rifle1", 0);
 		M.MoveToUpgradeSection (0, true, false);
 		Seconds (2.5f);
+		Assert.Equal (5, Scenes.Menu.store.gunMoveCounter);
 		Assert.Equal (500, Constants.getPlayerCash ());
 		Assert.True (Shown (Scenes.Menu.store.upgradeButtonsPanel) && Shown (M.Main2));
 		M.MoveToUpgradeSection (1, false, false);
@@ -355,7 +359,7 @@ public class MenuTests : GameTest
 		Assert.Equal (MainMenu.View.UPGRADE, M.currentView);
 		Press ("OnBackButtonPressed");
 		Assert.Equal (MainMenu.View.START, M.currentView);
-		Assert.Equal (17, PreferenceManager.getAirGunDamage (1));
+		Assert.Equal (37, PreferenceManager.getAirGunDamage (5));
 		M.MoveToLevelsSection ();
 		Seconds (1.5f);
 		Assert.Equal (MainMenu.View.LEVELSSERIAL, M.currentView);
