@@ -123,16 +123,12 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-		public static bool HasKey(string key) { return P.ContainsKey(key); }
-		public static void DeleteKey(string key) { P.Remove(key); Save(); }
-		public static void DeleteAll() { P.Clear(); Save(); }
 	}
 
 	public static class Debug
 	{
 		static void Write(string line) { Host.Log.Add(line); if (!Host.Quiet) Console.WriteLine(line); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write("WARNING: " + message); }
 		public static void LogError(object message) { Write("ERROR: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { Write("DrawLine " + start + " " + end); }
 	}
@@ -166,7 +162,6 @@ namespace UnityEngine
 			get { if (!own) { own = true; mats = Array.ConvertAll(mats, m => (Material)Instantiate(m)); } return mats; }
 			set { mats = value; own = true; }
 		}
-		public Material material { get { return materials.Length > 0 ? mats[0] : null; } set { materials = new[] { value }; } }
 	}
 	public class MeshRenderer : Renderer { }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 
 		internal static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { if (Dead(a)) return Dead(b); return !Dead(b) && ReferenceEquals(a, b); }
