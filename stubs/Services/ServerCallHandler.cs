@@ -36,7 +36,7 @@ public class ServerCallHandler
 	public static void LoadLeaderboard (MonoBehaviour owner, int type, Action<ServerConstants.ResponceStatusCodes, string, LeaderBoard, List<LeaderBoardNewsBo>> callback)
 	{
 		if (Failing ()) {
-			Answer (owner, delegate {
+			Answer (owner, ServerConstants.ResponceStatusCodes.NetworkError, NETWORK_ERROR, delegate {
 				callback (ServerConstants.ResponceStatusCodes.NetworkError, NETWORK_ERROR, null, null);
 			});
 			return;
@@ -60,8 +60,9 @@ public class ServerCallHandler
 		DateTime nextMonth = new DateTime (now.Year, now.Month, 1).AddMonths (1);
 		board.MonthlyRemainingSeconds = (long)(nextMonth - now).TotalSeconds;
 		List<LeaderBoardNewsBo> news = ranking.GetRange (0, 3);
-		Answer (owner, delegate {
-			callback (ServerConstants.ResponceStatusCodes.Success, "Leaderboard of " + ranking.Count + " players", board, news);
+		string message = "Leaderboard of " + ranking.Count + " players";
+		Answer (owner, ServerConstants.ResponceStatusCodes.Success, message, delegate {
+			callback (ServerConstants.ResponceStatusCodes.Success, message, board, news);
 		});
 	}
 
@@ -85,7 +86,7 @@ public class ServerCallHandler
 			code = ServerConstants.ResponceStatusCodes.StoreNotEnoughGold;
 			message = "Not enough gold";
 		}
-		Answer (owner, delegate {
+		Answer (owner, code, message, delegate {
 			callback (code, message, itemId);
 		});
 	}
@@ -105,7 +106,7 @@ public class ServerCallHandler
 			code = ServerConstants.ResponceStatusCodes.NotEnoughEnergy;
 			message = "Not enough energy";
 		}
-		Answer (owner, delegate {
+		Answer (owner, code, message, delegate {
 			callback (code, message);
 		});
 	}
@@ -134,7 +135,7 @@ public class ServerCallHandler
 			code = ServerConstants.ResponceStatusCodes.StoreNotEnoughCash;
 			message = "Not enough cash";
 		}
-		Answer (owner, delegate {
+		Answer (owner, code, message, delegate {
 			callback (code, message, weaponId);
 		});
 	}
@@ -146,8 +147,9 @@ public class ServerCallHandler
 		return fail;
 	}
 
-	static void Answer (MonoBehaviour owner, Action answer)
+	static void Answer (MonoBehaviour owner, ServerConstants.ResponceStatusCodes code, string message, Action answer)
 	{
+		PrintMessageInLog (code + ": " + message);
 		if (owner != null && owner.gameObject.activeInHierarchy) {
 			owner.StartCoroutine (AnswerNextFrame (answer));
 		} else {
