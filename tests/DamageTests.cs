@@ -5,18 +5,7 @@ public class DamageTests : GameTest
 {
 	ShipLevel L;
 
-	void Level ()
-	{
-		Load ("ShipLevel1", 3);
-		L = Scenes.Level;
-	}
-
 	HealthController Player { get { return L.player.GetComponent<HealthController> (); } }
-
-	static void Hit (Component unit, float damage)
-	{
-		unit.gameObject.SendMessage ("getHitWithDamage", damage);
-	}
 
 	static HealthControllerHeli Unit (string name, string tag, HealthControllerHeli.EnemyType type, Vector3 at)
 	{
@@ -39,7 +28,7 @@ public class DamageTests : GameTest
 	[Fact] // G9: an enemy's hits move its slider and bar; its death pays cash and coins, blackens, strips and removes the wreck
 	public void G9_EnemyHitAndDeath ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthController e = L.enemies [0];
 		GameObject slider = e.HealthBarSlider;
 		Hit (e, 10);
@@ -60,7 +49,7 @@ public class DamageTests : GameTest
 	[Fact] // rule: hits per tag: an enemy without AI smokes (light, heavy, light hidden 4 s later), one with AI does not; the player is flagged under 30% and loses its collider at death
 	public void HitsPerTag ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthController p = Player, plain = L.enemies [1], withAi = L.enemies [0];
 		Hit (p, 75);
 		Assert.True (Constants.PlayerWasHeavilyDamaged);
@@ -81,7 +70,7 @@ public class DamageTests : GameTest
 	[Fact] // rule: a help call sends the caller's batch (or its batchIdForHelp) to the player, only after the cinematic
 	public void HelpCallReachesItsBatch ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		AIController caller = Ai (0);
 		caller.canCallForHelp = true;
 		caller.minHealthForHelp = 25;
@@ -110,7 +99,7 @@ public class DamageTests : GameTest
 	[Fact] // rule: hits on a dead unit are ignored, so its rewards and the level's kill come once
 	public void DeathRewardsPaidOnce ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthControllerHeli ship = Unit ("Gunboat", Constants.TANK3D_TAG_ENEMY, HealthControllerHeli.EnemyType.SHIP, new Vector3 (0, 0, -40));
 		Frames (1);
 		Hit (L.enemies [0], 30);
@@ -127,7 +116,7 @@ public class DamageTests : GameTest
 	[Fact] // G10: the AirCarrier boss kills its guns, explodes its parts a second apart, pays and stops firing; the heli player's death
 	public void G10_AirCarrierAndPlayerDeath ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthControllerHeli boss = Unit ("AirCarrier", Constants.TANK3D_TAG_ENEMY, HealthControllerHeli.EnemyType.LAND_TURRET, new Vector3 (0, 0, -60));
 		ShipController guns = boss.gameObject.AddComponent<ShipController> ();
 		guns.shipTurrets = new[] { Scenes.Add<TurretController> ("Turret", boss.transform) };
@@ -161,7 +150,7 @@ public class DamageTests : GameTest
 	[Fact] // rule: noHit undoes the damage, so the unit neither loses health nor dies
 	public void NoHitKeepsHealth ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthControllerHeli tower = Unit ("Tower", Constants.TANK3D_TAG_ENEMY, HealthControllerHeli.EnemyType.TOWER, new Vector3 (0, 0, -40));
 		tower.healthBar = Scenes.Make ("Bar", tower.transform).transform;
 		tower.noHit = true;
@@ -177,7 +166,7 @@ public class DamageTests : GameTest
 	[Fact] // rule: a destroyed building splashes its damage on the units in its radius, not on the player, and sinks
 	public void BuildingSplash ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthControllerHeli building = Unit ("Building", "Untagged", HealthControllerHeli.EnemyType.BUILDING, new Vector3 (0, 0, -10));
 		L.enemies [0].transform.position = new Vector3 (12, 0, -10);
 		Frames (1);
@@ -192,7 +181,7 @@ public class DamageTests : GameTest
 	[Fact] // G11: an enemy's pooled bullet hits the player; the player's damages all within 10 units; each goes back to the pool
 	public void G11_Bullets ()
 	{
-		Level ();
+		L = ShipLevel1 (3);
 		HealthController e = L.enemies [0];
 		L.enemies [1].transform.position = e.transform.position + new Vector3 (0, 0, 6);
 		BulletController enemyGun = Gun (L.enemies [2].gameObject, new Vector3 (8, 1, -8), false);

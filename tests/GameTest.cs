@@ -62,6 +62,31 @@ public abstract class GameTest
 		Frames (frames);
 	}
 
+	// The ship level as its scene holds it, after its first frames.
+	protected static ShipLevel ShipLevel1 (int frames = 30)
+	{
+		Load ("ShipLevel1", frames);
+		return Scenes.Level;
+	}
+
+	// A menu button pressed, then time for its panels to move.
+	protected static void Press (string button, float seconds = 1.5f)
+	{
+		Scenes.Menu.Press (button);
+		Seconds (seconds);
+	}
+
+	protected static bool Shown (AnimateTweenUsingPositionArray panel)
+	{
+		return panel.transform.localPosition == panel.positionTarget [0];
+	}
+
+	// A hit as a rocket delivers it.
+	protected static void Hit (Component unit, float damage)
+	{
+		unit.gameObject.SendMessage ("getHitWithDamage", damage);
+	}
+
 	// A key pressed for one frame, then released.
 	protected static void Tap (KeyCode key)
 	{

@@ -6,7 +6,7 @@ public class LevelTests : GameTest
 {
 	static void Kill (Component unit)
 	{
-		unit.gameObject.SendMessage ("getHitWithDamage", 1000f);
+		Hit (unit, 1000f);
 	}
 
 	static bool Logged (string line)

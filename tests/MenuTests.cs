@@ -14,17 +14,6 @@ public class MenuTests : GameTest
 		Load ("MainMenu", 60);
 	}
 
-	static void Press (string button, float seconds = 1.5f)
-	{
-		Scenes.Menu.Press (button);
-		Seconds (seconds);
-	}
-
-	static bool Shown (AnimateTweenUsingPositionArray panel)
-	{
-		return panel.transform.localPosition == panel.positionTarget [0];
-	}
-
 	static int Lit (GameObject[] bars)
 	{
 		return bars.Count (b => b.activeSelf);

@@ -9,17 +9,6 @@ public class PromoTests : GameTest
 	static PromoScreenScript Promo { get { return Scenes.Menu.promo; } }
 	static IAPScreenHandler Iap { get { return Scenes.Menu.iap; } }
 
-	static bool Shown (AnimateTweenUsingPositionArray panel)
-	{
-		return panel.transform.localPosition == panel.positionTarget [0];
-	}
-
-	static void Press (string button)
-	{
-		Scenes.Menu.Press (button);
-		Seconds (1.5f);
-	}
-
 	static void MenuAfterPromoPlay ()
 	{
 		Constants.hasPlayedWithPromo = true;

@@ -5,12 +5,6 @@ using Xunit;
 
 public class ShipTests : GameTest
 {
-	static ShipLevel Level (int frames = 30)
-	{
-		Load ("ShipLevel1", frames);
-		return Scenes.Level;
-	}
-
 	static WheelCollider[] Wheels (ShipController s)
 	{
 		return new[] { s.leftFront, s.leftMiddle, s.leftBack, s.rightFront, s.rightMiddle, s.rightBack };
@@ -45,7 +39,7 @@ public class ShipTests : GameTest
 	{
 		PreferenceManager.setSelectedGun (3);
 		PreferenceManager.addAirGunUpgrade ("Stability", 2);
-		ShipLevel l = Level (2);
+		ShipLevel l = ShipLevel1 (2);
 		ShipController s = l.player;
 		Assert.Same (l.ships [2], s.gameObject);
 		Assert.Equal (150f, s.GetComponent<HealthController> ().health);
@@ -55,13 +49,13 @@ public class ShipTests : GameTest
 		Assert.True (s.GetComponent<SingleJoyStickController> ().enabled && l.joystick.gameObject.activeSelf);
 		Assert.False (s.GetComponent<DoubleJoyStickController> ().enabled || l.driveStick.transform.parent.gameObject.activeSelf);
 		Constants.retryWithPromoTank = true;
-		Assert.Same (Level ().ships [4], Scenes.Level.player.gameObject);
+		Assert.Same (ShipLevel1 ().ships [4], Scenes.Level.player.gameObject);
 	}
 
 	[Fact] // G2: arrows set the wheels' torque per side, release idles, A and D turn the turret, Space fires and shakes the camera
 	public void KeyboardDrivesTurnsAndFires ()
 	{
-		ShipController s = Level ().player;
+		ShipController s = ShipLevel1 ().player;
 		Host.SetKey (KeyCode.UpArrow, true);
 		Frames (2);
 		Assert.All (Wheels (s), w => Assert.Equal (5000f, w.motorTorque));
@@ -92,7 +86,7 @@ public class ShipTests : GameTest
 	[Fact] // G3: the single stick drives, steers and a second finger turns the turret; the twin sticks drive and turn it
 	public void JoysticksDriveAndTurnTheTurret ()
 	{
-		ShipController s = Level ().player;
+		ShipController s = ShipLevel1 ().player;
 		Drag (s, 0, 1);
 		Assert.All (Wheels (s), w => Assert.Equal (5000f, w.motorTorque));
 		Host.SetTouches (new Touch (0, new Vector2 (350, 300), TouchPhase.Moved), new Touch (1, new Vector2 (900, 300), TouchPhase.Began));
@@ -102,7 +96,7 @@ public class ShipTests : GameTest
 		Assert.Equal (0f, s.leftFront.steerAngle);
 		Assert.Equal (0.5f, s.toFollow.transform.eulerAngles.y, 2);
 		typeof (PlayerAttributesLoader).GetField ("isSingleJoystick", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		s = l.player;
 		Touch (new Touch (0, new Vector2 (256, 306), TouchPhase.Began), new Touch (1, new Vector2 (1064, 216), TouchPhase.Began));
 		Assert.All (Wheels (s), w => Assert.Equal (5000f, w.motorTorque));
@@ -113,7 +107,7 @@ public class ShipTests : GameTest
 	public void JoystickDeadZones ()
 	{
 		typeof (PlayerAttributesLoader).GetField ("isSingleJoystick", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
-		ShipController s = Level ().player;
+		ShipController s = ShipLevel1 ().player;
 		Touch (new Touch (0, new Vector2 (256, 306), TouchPhase.Began), new Touch (1, new Vector2 (1049, 241), TouchPhase.Began));
 		Assert.Equal (5000f, s.leftFront.motorTorque);
 		Touch (new Touch (0, new Vector2 (256, 226), TouchPhase.Moved), new Touch (1, new Vector2 (1049, 241), TouchPhase.Moved));
@@ -122,7 +116,7 @@ public class ShipTests : GameTest
 		Assert.Equal (0f, s.leftFront.motorTorque);
 		Assert.Equal (0f, s.toFollow.transform.eulerAngles.y);
 		typeof (PlayerAttributesLoader).GetField ("isSingleJoystick", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, true);
-		s = Level ().player;
+		s = ShipLevel1 ().player;
 		Drag (s, 0.05f, 0.5f);
 		Assert.Equal (0f, s.leftBack.steerAngle);
 		Assert.InRange (s.leftFront.motorTorque, 2510f, 2515f);
@@ -131,7 +125,7 @@ public class ShipTests : GameTest
 	[Fact] // G3 rule: ControlChanged brakes against the wheels' spin and cuts the torque at top speed forward and half of it in reverse
 	public void StickBrakesAgainstSpinAndCutsAtTopSpeed ()
 	{
-		ShipController s = Level ().player;
+		ShipController s = ShipLevel1 ().player;
 		Drag (s, 0, -0.5f, 100);
 		Assert.Equal (-2500f, s.leftFront.motorTorque);
 		Assert.Equal (2500f, s.rightBack.brakeTorque);
@@ -149,7 +143,7 @@ public class ShipTests : GameTest
 	[Fact] // G4 (issue 5): Space fires each turret 0.2 s apart, the rockets fly and hit, the enemies die and their rewards are added
 	public void SpaceFiresTurretsThatKillTheEnemiesForRewards ()
 	{
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		ShipController s = l.player;
 		int rockets = Rockets (s);
 		Host.SetKey (KeyCode.Space, true);

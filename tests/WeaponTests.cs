@@ -5,12 +5,6 @@ using Xunit;
 
 public class WeaponTests : GameTest
 {
-	static ShipLevel Level ()
-	{
-		Load ("ShipLevel1");
-		return Scenes.Level;
-	}
-
 	// A unit the scene could hold: a hull box with its health, tagged.
 	static HealthController Unit (string tag, Vector3 at)
 	{
@@ -50,7 +44,7 @@ public class WeaponTests : GameTest
 	[Fact] // G5: the guided turret fires its launchers; a guided rocket homes on the visible helicopter first; the enemy's chases the nearest courier
 	public void GuidedRocketsLockAndHome ()
 	{
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		int rockets = Object.FindObjectsOfType (typeof (RocketScript)).Length;
 		l.player.fireGuidedRocket ();
 		Assert.Equal (rockets + 1, Object.FindObjectsOfType (typeof (RocketScript)).Length);
@@ -66,7 +60,7 @@ public class WeaponTests : GameTest
 	[Fact] // G5 rule: a helicopter out of range or out of view is passed over for the last visible ship, and a ship set deep is never locked
 	public void GuidedRocketLockOnPriority ()
 	{
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		Unit (Constants.TANK3D_TAG_AIRATTACK, new Vector3 (0, 5, 200));
 		Unit (Constants.TANK3D_TAG_AIRATTACK, new Vector3 (0, 5, -40));
 		GuidedRocketScript r = Rocket<GuidedRocketScript> (new Vector3 (0, 1, 6));
@@ -81,7 +75,7 @@ public class WeaponTests : GameTest
 	[Fact] // G6: three jets go to the three nearest enemies; each takes the blast once
 	public void AirStrikeHitsEachEnemyOnce ()
 	{
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		foreach (HealthController e in l.enemies) e.health = 100;
 		l.player.fireAircraft ();
 		Frames (1);
@@ -95,7 +89,7 @@ public class WeaponTests : GameTest
 	[Fact] // G7: a ring of 15 pooled mines round the player; a recycled mine's slot is refilled in place; reset takes them all back
 	public void MinesAreLaidRefilledAndReset ()
 	{
-		PowerMineScript p = Level ().mines;
+		PowerMineScript p = ShipLevel1 ().mines;
 		p.deployMines ();
 		Frames (1);
 		List<MineItemScript> mines = Mines ();
@@ -121,7 +115,7 @@ public class WeaponTests : GameTest
 	public void MineRingsGrowWithTheMinesLevel ()
 	{
 		PlayerPrefs.SetInt ("MinesLevel", Constants.LV_AIRSTRIKE_2);
-		PowerMineScript p = Level ().mines;
+		PowerMineScript p = ShipLevel1 ().mines;
 		p.deployMines ();
 		Assert.Equal (45, Mines ().Count);
 		Assert.Equal (15, Mines ().FindAll (m => Mathf.Abs (m.transform.position.magnitude - 16) < 0.01f && m.Damage == 26).Count);
@@ -137,7 +131,7 @@ public class WeaponTests : GameTest
 	[Fact] // G8: enemies steer, turn their turrets to the player and hit it; a land turret, a gun and a LookAtScript aim at the player and fire
 	public void EnemiesAimAtThePlayerAndFire ()
 	{
-		ShipLevel l = Level ();
+		ShipLevel l = ShipLevel1 ();
 		Vector3 start = l.enemies [0].transform.position;
 		Seconds (3);
 		HealthController player = l.player.GetComponent<HealthController> ();
