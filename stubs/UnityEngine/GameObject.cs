@@ -13,8 +13,7 @@ namespace UnityEngine
 		internal bool selfActive = true, asset, keep;
 		public string tag = "Untagged";
 
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool hostMade)
+		public GameObject(string name)
 		{
 			objName = name;
 			Transform t = new Transform();

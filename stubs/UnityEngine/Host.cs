@@ -174,7 +174,6 @@ namespace UnityEngine
 			c.live = false;
 			if (mb != null)
 			{
-				if (c.awoken) Call(mb, "OnDestroy", null, true);
 				mb.StopAllCoroutines();
 				invokes.RemoveAll(p => p.target == (object)mb);
 			}

@@ -82,7 +82,7 @@ namespace UnityEngine
 		public static Object Load(string path) { Object o; return Host.resources.TryGetValue(path, out o) && o ? o : null; }
 	}
 
-	// Kept in memory and in a file (PLAYERPREFS_PATH, default playerprefs.txt): one "key<TAB>type<TAB>value" line each.
+	// Kept in memory and, at each Save, in a file (PLAYERPREFS_PATH, default playerprefs.txt): one "key<TAB>type<TAB>value" line each.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs;
@@ -106,7 +106,7 @@ namespace UnityEngine
 				return prefs;
 			}
 		}
-		internal static void Clear() { prefs = new Dictionary<string, object>(); if (File.Exists(Path)) File.Delete(Path); prefs = null; }
+		internal static void Clear() { if (File.Exists(Path)) File.Delete(Path); prefs = null; }
 		public static void Save()
 		{
 			StringBuilder b = new StringBuilder();
@@ -115,7 +115,7 @@ namespace UnityEngine
 					.Append(Esc(p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture))).Append('\n');
 			File.WriteAllText(Path, b.ToString());
 		}
-		static void Set(string key, object v) { P[key] = v; Save(); }
+		static void Set(string key, object v) { P[key] = v; }
 		static T Get<T>(string key, T dflt) { object v; return P.TryGetValue(key, out v) && v is T ? (T)v : dflt; }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }

@@ -75,7 +75,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(src.name, false);
+			GameObject go = new GameObject(src.name);
 			go.tag = src.tag; go.selfActive = src.selfActive;
 			map[src] = go;
 			foreach (Component c in src.comps)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 
 	// A collider is a box: BoxCollider's center and size, a plain Collider the unit box of its transform.
@@ -49,15 +49,7 @@ namespace UnityEngine
 		public float mass = 1f;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
-		internal Vector3 force;
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) force += f / mass;
-			else if (mode == ForceMode.Acceleration) force += f;
-			else if (mode == ForceMode.Impulse) velocity += f / mass;
-			else velocity += f;
-		}
+		public void AddForce(Vector3 f, ForceMode mode) { velocity += f / mass; }
 		public void MoveRotation(Quaternion q) { transform.rotation = q; }
 	}
 
@@ -116,16 +108,13 @@ namespace UnityEngine
 				if (rb == null) continue;
 				if (!rb.isKinematic && rb.constraints != RigidbodyConstraints.FreezeAll)
 				{
-					Vector3 a = rb.force;
 					ConstantForce cf = go.GetComponent<ConstantForce>();
-					if (cf != null && cf.enabled) a += (cf.force + go.transform.rotation * cf.relativeForce) / rb.mass;
-					rb.velocity += a * dt;
+					if (cf != null && cf.enabled) rb.velocity += (cf.force + go.transform.rotation * cf.relativeForce) / rb.mass * dt;
 					go.transform.position += rb.velocity * dt;
 					float w = rb.angularVelocity.magnitude;
 					if (w > 0)
 						go.transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity) * go.transform.rotation;
 				}
-				rb.force = Vector3.zero;
 			}
 
 			List<Collider> cols = Colliders();
@@ -144,13 +133,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<long, Collider[]> p in now)
 			{
 				Collider a = p.Value[0], b = p.Value[1];
-				bool isNew = !touching.ContainsKey(p.Key);
-				if (a.isTrigger || b.isTrigger)
-				{
-					if (isNew) { Tell(a, "OnTriggerEnter", b); Tell(b, "OnTriggerEnter", a); }
-					Tell(a, "OnTriggerStay", b); Tell(b, "OnTriggerStay", a);
-				}
-				else if (isNew) { Tell(a, "OnCollisionEnter", Hit(a, b)); Tell(b, "OnCollisionEnter", Hit(b, a)); }
+				if (a.isTrigger || b.isTrigger) { Tell(a, "OnTriggerStay", b); Tell(b, "OnTriggerStay", a); }
+				else if (!touching.ContainsKey(p.Key)) { Tell(a, "OnCollisionEnter", Hit(a, b)); Tell(b, "OnCollisionEnter", Hit(b, a)); }
 			}
 			foreach (KeyValuePair<long, Collider[]> p in touching)
 			{
