@@ -40,7 +40,7 @@ public static class Scenes
 {
 	public static MenuScene Menu;
 	public static ShipLevel Level;
-	public static GameObject Rocket, Bullet, Mine, Explosion, Smoke, Jet;
+	public static GameObject Rocket, GuidedRocket, Bullet, Mine, Explosion, Smoke, Jet;
 	public const int Ships = 8, Levels = 20;
 
 	public static void RegisterAll ()
@@ -53,6 +53,11 @@ public static class Scenes
 		Rocket.AddComponent<BoxCollider> ().size = new Vector3 (0.5f, 0.5f, 1f);
 		Rocket.GetComponent<RocketScript> ().explosionParticle = Explosion;
 		Host.Prefab (Rocket);
+		GuidedRocket = Make ("GuidedRocket", null, typeof (Rigidbody), typeof (ConstantForce), typeof (GuidedRocketScript));
+		GuidedRocket.AddComponent<BoxCollider> ().size = new Vector3 (0.5f, 0.5f, 1f);
+		GuidedRocket.GetComponent<GuidedRocketScript> ().homingMissile = GuidedRocket.rigidbody;
+		GuidedRocket.GetComponent<GuidedRocketScript> ().explosionParticle = Explosion;
+		Host.Prefab (GuidedRocket);
 		Bullet = Make ("Bullet", null, typeof (Rigidbody), typeof (ConstantForce), typeof (BulletScript), typeof (BoxCollider));
 		Bullet.GetComponent<BulletScript> ().explosionParticle = Explosion;
 		Host.Prefab (Bullet);
@@ -71,6 +76,8 @@ public static class Scenes
 			int n = i;
 			Host.RegisterLevel ("ShipLevel" + n, delegate { Level = BuildShipLevel (n); });
 		}
+		// The random hunt's scene: the menu marks a random hunt with Selected_Level -1.
+		Host.RegisterLevel ("ShipLevel-1", delegate { Level = BuildShipLevel (-1); });
 	}
 
 	// ---- helpers: an object with components, a component on a new object ----
@@ -304,12 +311,18 @@ public static class Scenes
 	{
 		TurretController t = Add<TurretController> (name, guide);
 		At (t.gameObject, x, 0, 0);
-		RocketController r = Add<RocketController> ("Launcher", t.transform);
-		At (r.gameObject, 0, 0, 3);
-		r.rocketConstant = Rocket.GetComponent<ConstantForce> ();
-		r.ignoreCollision = hull;
-		t.rocketController_01 = r;
+		t.rocketController_01 = Launcher (t.transform, hull, Rocket);
 		return t;
+	}
+
+	// A launcher of the rocket prefab, in front of its turret, its rockets passing through the hull.
+	static RocketController Launcher (Transform turret, GameObject hull, GameObject rocket)
+	{
+		RocketController r = Add<RocketController> ("Launcher", turret);
+		At (r.gameObject, 0, 0, 3);
+		r.rocketConstant = rocket.GetComponent<ConstantForce> ();
+		r.ignoreCollision = hull;
+		return r;
 	}
 
 	static GameObject BuildPlayerShip (ShipLevel l, int index, Transform parent)
@@ -325,7 +338,7 @@ public static class Scenes
 		ship.toFollow = At (Make ("TurretGuide", go.transform), 0, 1, 0);
 		ship.shipTurrets = new TurretController[] { Turret ("TurretLeft", ship.toFollow.transform, go, -0.8f), Turret ("TurretRight", ship.toFollow.transform, go, 0.8f) };
 		ship.guidedTurret = Add<GuidedTurretController> ("GuidedTurret", ship.toFollow.transform);
-		ship.guidedTurret.rocketControllers = new RocketController[] { ship.shipTurrets [0].rocketController_01 };
+		ship.guidedTurret.rocketControllers = new RocketController[] { Launcher (ship.guidedTurret.transform, go, GuidedRocket) };
 		go.AddComponent<KeyBoardController> ().Tank = ship;
 		SingleJoyStickController single = go.AddComponent<SingleJoyStickController> ();
 		single.Tank = ship;

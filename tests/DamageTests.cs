@@ -178,7 +178,7 @@ public class DamageTests : GameTest
 		Assert.True (building.transform.position.y < -1.9f);
 	}
 
-	[Fact] // G11: an enemy's pooled bullet hits the player; the player's damages all within 10 units; each goes back to the pool
+	[Fact] // G11: the player's pooled bullet damages all within 10 units and goes back to the pool on a hit or its timeout; an enemy gun fires it again and it hits the player
 	public void G11_Bullets ()
 	{
 		L = ShipLevel1 (3);
@@ -187,14 +187,8 @@ public class DamageTests : GameTest
 		BulletController enemyGun = Gun (L.enemies [2].gameObject, new Vector3 (8, 1, -8), false);
 		BulletController gun = Gun (L.player.gameObject, e.transform.position + new Vector3 (0, 1, -10), true);
 		Frames (1);
-		float health = Player.health;
-		enemyGun.fire ();
-		BulletScript bullet = Object.FindObjectOfType<BulletScript> ();
-		Seconds (0.5f);
-		Assert.Equal (health - 1, Player.health);
-		Assert.False (bullet.gameObject.activeSelf);
 		gun.fire ();
-		Assert.Same (bullet, Object.FindObjectOfType<BulletScript> ());
+		BulletScript bullet = Object.FindObjectOfType<BulletScript> ();
 		Frames (1);
 		Assert.Equal (new[] { 28f, 28f, 30f }, new[] { e.health, L.enemies [1].health, L.enemies [2].health });
 		Assert.False (bullet.gameObject.activeSelf);
@@ -203,6 +197,12 @@ public class DamageTests : GameTest
 		Seconds (2.9f);
 		Assert.True (bullet.gameObject.activeSelf);
 		Seconds (0.2f);
+		Assert.False (bullet.gameObject.activeSelf);
+		float health = Player.health;
+		enemyGun.fire ();
+		Assert.Same (bullet, Object.FindObjectOfType<BulletScript> ());
+		Seconds (0.5f);
+		Assert.Equal (health - 1, Player.health);
 		Assert.False (bullet.gameObject.activeSelf);
 		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("ERROR"));
 	}

@@ -80,22 +80,23 @@ public class MenuTests : GameTest
 		Assert.False (Host.QuitCalled);
 	}
 
-	[Fact] // M2: START, gun area, level select, Level1, Play: upgrades sent, mission started, energy spent, LoadingScene aims at ShipLevel1
-	public void Play_GoesThroughLevelSelectToShipLevel1 ()
+	[Fact] // M2: START, gun area, level select, Level2 (3 open), Play: upgrades sent, mission started, energy spent, LoadingScene aims at ShipLevel2
+	public void Play_GoesThroughLevelSelectToTheChosenLevel ()
 	{
 		PlayerPrefs.SetInt ("CinematicPlayed", 1);
+		ServerPreference.SetXP (360);
 		Menu ();
 		Press ("OnPlayButtonPressed");
 		Assert.Equal (MainMenu.View.START2, M.currentView);
 		Press ("upgradeDamage");
 		Press ("OnPlayButtonPressed");
 		Assert.Equal (MainMenu.View.LEVELSSERIAL, M.currentView);
-		Press ("Level1");
+		Press ("Level2");
 		Press ("OnPlayButtonPressed", 0.2f);
 		Assert.Equal (12, PreferenceManager.getAirGunDamage (0));
 		Assert.True (M.sparks.activeSelf);
 		Until ("LoadingScene");
-		Assert.Equal ("ShipLevel1", SwitchScreenScript.Target);
+		Assert.Equal ("ShipLevel2", SwitchScreenScript.Target);
 		Assert.Equal (9f, EnergyManager.EnergyValue);
 	}
 
@@ -255,12 +256,12 @@ public class MenuTests : GameTest
 	[Fact] // M6: the leaderboard loads at the start (band, kill points, ranking) and opens; after a failed load it opens on the monthly view
 	public void Leaderboard_LoadsAndOpens ()
 	{
-		Constants.CachedServerData_GangBO.killPoints = 6000;
+		Constants.CachedServerData_GangBO.killPoints = 2000;
 		Menu ();
 		LeaderboardViewHandler view = M.Leaderboard.GetComponent<LeaderboardViewHandler> ();
-		Assert.Equal ("1%", M.position.text);
-		Assert.Equal ("6000", view.killPointsText.text);
-		Assert.StartsWith ("1. You 6000\n", view.rankingText.text);
+		Assert.Equal ("20%", M.position.text);
+		Assert.Equal ("2000", view.killPointsText.text);
+		Assert.Contains ("\n4. You 2000\n", view.rankingText.text);
 		Press ("OnLeaderboardPressed");
 		Assert.True (Shown (M.Leaderboard) && view.newsView.activeSelf);
 		ServerCallHandler.FailNext = true;
@@ -355,21 +356,30 @@ public class MenuTests : GameTest
 		Assert.True (Shown (M.LevelsMain));
 	}
 
-	[Fact] // M10: the random hunt (level -1, gun area) and the serial hunts of episodes 1 to 4 (level select)
+	[Fact] // M10: the serial hunts of episodes 1 to 4 (level select); the random hunt (level -1, gun area) played on to its ship level
 	public void Hunts_RandomAndSerial ()
 	{
+		PlayerPrefs.SetInt ("CinematicPlayed", 1);
 		Menu ();
-		Press ("OnRandomHuntPressed");
-		Assert.Equal (-1, Constants.Selected_Level);
-		Assert.Equal (MainMenu.View.START2, M.currentView);
-		Assert.Equal (MainMenu.LevelType.RANDOM, M.selectedLevelType);
-		Assert.True (Shown (M.Main2));
 		for (int n = 1; n <= 4; n++) {
 			Press ("OnSerialHuntPressed" + n);
 			Assert.Equal (n, Constants.CURRENT_EPISODE);
 			Assert.Equal (MainMenu.View.LEVELSSERIAL, M.currentView);
 			Assert.Equal (MainMenu.LevelType.SERIAL, M.selectedLevelType);
 		}
+		Press ("OnRandomHuntPressed");
+		Assert.Equal (-1, Constants.Selected_Level);
+		Assert.Equal (MainMenu.View.START2, M.currentView);
+		Assert.Equal (MainMenu.LevelType.RANDOM, M.selectedLevelType);
+		Assert.True (Shown (M.Main2));
+		Press ("OnPlayButtonPressed");
+		Press ("OnPlayButtonPressed");
+		Until ("ShipLevel-1");
+		Frames (2);
+		Assert.Contains ("Server: Success: Mission -1 started", Host.Log);
+		Assert.Equal (-1, Scenes.Level.number);
+		Assert.NotNull (Scenes.Level.player);
+		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("ERROR"));
 	}
 
 	[Fact] // M11: offers, ad coins and ad cash open the purchase screen; remove ads and restore go to billing (unpaid, then paid)

@@ -43,7 +43,7 @@ public class ShipTests : GameTest
 		ShipController s = l.player;
 		Assert.Same (l.ships [2], s.gameObject);
 		Assert.Equal (150f, s.GetComponent<HealthController> ().health);
-		Assert.Equal (20f, s.shipTurrets [1].rocketController_01.damage);
+		Assert.All (s.shipTurrets, t => Assert.Equal (20f, t.rocketController_01.damage));
 		Assert.Equal (5200f, s.forwardTorque);
 		Assert.Equal (7, GameObject.Find ("HUDCamera").GetComponent<tempEvent> ().rateOfFire);
 		Assert.True (s.GetComponent<SingleJoyStickController> ().enabled && l.joystick.gameObject.activeSelf);

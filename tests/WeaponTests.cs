@@ -41,20 +41,18 @@ public class WeaponTests : GameTest
 		return l;
 	}
 
-	[Fact] // G5: the guided turret fires its launchers; a guided rocket homes on the visible helicopter first; the enemy's chases the nearest courier
+	[Fact] // G5: the ship's guided turret fires a homing rocket that locks on the visible helicopter first and hits it; the enemy's chases the nearest courier
 	public void GuidedRocketsLockAndHome ()
 	{
 		ShipLevel l = ShipLevel1 ();
-		int rockets = Object.FindObjectsOfType (typeof (RocketScript)).Length;
-		l.player.fireGuidedRocket ();
-		Assert.Equal (rockets + 1, Object.FindObjectsOfType (typeof (RocketScript)).Length);
 		HealthController heli = Unit (Constants.TANK3D_TAG_AIRATTACK, new Vector3 (-40, 5, 70));
-		Rocket<GuidedRocketScript> (new Vector3 (0, 1, 6));
+		l.player.fireGuidedRocket ();
 		HealthController courier = Unit (Constants.TANK3D_TAG_COURRIER, new Vector3 (30, 0, 0));
 		Rocket<GuidedRocketScriptEnemy> (new Vector3 (25, 1, 25));
 		Seconds (1.5f);
-		Assert.Equal (85f, heli.health);
+		Assert.Equal (90f, heli.health);
 		Assert.Equal (85f, courier.health);
+		Assert.All (l.enemies, e => Assert.Equal (30f, e.health));
 	}
 
 	[Fact] // G5 rule: a helicopter out of range or out of view is passed over for the last visible ship, and a ship set deep is never locked

@@ -35,6 +35,7 @@ namespace UnityEngine
 		{
 			if (selfActive == value) return;
 			selfActive = value;
+			if (!value) Physics.Forget(this);
 			if (Host.inFrame) Host.SyncTree(this);
 		}
 		public bool CompareTag(string t) { return tag == t; }

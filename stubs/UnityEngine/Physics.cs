@@ -89,6 +89,8 @@ namespace UnityEngine
 
 		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b)); }
+		// As in Unity, a collider's ignore pairs are lost when its object is deactivated.
+		internal static void Forget(GameObject go) { foreach (Collider c in go.GetComponentsInChildren<Collider>(true)) ignored.RemoveWhere(k => (int)(k >> 32) == c.id || (int)k == c.id); }
 
 		static List<Collider> Colliders()
 		{
