@@ -30,7 +30,7 @@ public class AirStrikeJet : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// If the target is destroyed, the jet stops moving and is never destroyed here.
+		// If the target is destroyed, the jet stops moving, and disableAircraft is still scheduled.
 		if (targetShip)
 		{
 			transform.Translate(Vector3.forward * speed * Time.deltaTime, Space.Self);
@@ -48,6 +48,10 @@ public class AirStrikeJet : MonoBehaviour {
 				Invoke("disableAircraft",10);
 				}
 			}
+		}
+		else
+		{
+			Invoke("disableAircraft",10);
 		}
 	}
 

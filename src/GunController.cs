@@ -29,9 +29,10 @@ public class GunController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Looks up the player every frame, and fails if no object has the player tag.
+        // Looks up the player every frame; with no object tagged as the player the gun keeps its aim.
         GameObject targetMoving = GameObject.FindGameObjectWithTag(Constants.TANK3D_TAG_PLAYER);
-        SmallGunModel.transform.LookAt(targetMoving.transform);
+        if (targetMoving != null)
+            SmallGunModel.transform.LookAt(targetMoving.transform);
 	}
     public void fire()
     {

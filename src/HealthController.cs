@@ -212,7 +212,7 @@ public class HealthController : MonoBehaviour
 		/// Sends every air-attack, enemy and SAM unit marked canGoForHelp in the matching batch
 		/// toward the player's current position. The batch is this unit's batchId, or
 		/// batchIdForHelp when helperIsDifferentBatch. Help calls happen only after the cinematic
-		/// has played.
+		/// has played. Units without an AIController are passed over.
 		/// </summary>
 		void callHelpingNPC ()
 		{
@@ -223,7 +223,7 @@ public class HealthController : MonoBehaviour
 								if (GetComponentInChildren<AIController> ().helperIsDifferentBatch) {
 										batch = GetComponentInChildren<AIController> ().batchIdForHelp;
 								}
-								if (go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
+								if (go.GetComponentInChildren<AIController> () != null && go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
 										Debug.Log (go.name);
 										Vector3 pos = GameObject.FindGameObjectWithTag (Constants.TANK3D_TAG_PLAYER).transform.position;
 										go.GetComponent<NavMeshAgent> ().SetDestination (pos);
@@ -236,7 +236,7 @@ public class HealthController : MonoBehaviour
 								if (GetComponentInChildren<AIController> ().helperIsDifferentBatch) {
 										batch = GetComponentInChildren<AIController> ().batchIdForHelp;
 								}
-								if (go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
+								if (go.GetComponentInChildren<AIController> () != null && go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
 										Debug.Log (go.name);
 										Vector3 pos = GameObject.FindGameObjectWithTag (Constants.TANK3D_TAG_PLAYER).transform.position;
 										go.GetComponent<NavMeshAgent> ().SetDestination (pos);
@@ -249,7 +249,7 @@ public class HealthController : MonoBehaviour
 								if (GetComponentInChildren<AIController> ().helperIsDifferentBatch) {
 										batch = GetComponentInChildren<AIController> ().batchIdForHelp;
 								}
-								if (go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
+								if (go.GetComponentInChildren<AIController> () != null && go.GetComponentInChildren<AIController> ().canGoForHelp && go.GetComponentInChildren<AIController> ().batchId == batch) {
 										Debug.Log (go.name);
 										Vector3 pos = GameObject.FindGameObjectWithTag (Constants.TANK3D_TAG_PLAYER).transform.position;
 										go.GetComponent<NavMeshAgent> ().SetDestination (pos);

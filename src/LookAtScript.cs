@@ -18,7 +18,7 @@ public class LookAtScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The target is found once; a Player-tagged object must exist at start or Update throws.
+        // The target is found here, and again in Update while there is none.
         target = GameObject.FindGameObjectWithTag("Player");
     }
 
@@ -26,6 +26,11 @@ public class LookAtScript : MonoBehaviour
     {
         // Rotation is skipped while enable is false.
         if (enable == false)
+            return;
+
+        if (target == null)
+            target = GameObject.FindGameObjectWithTag("Player");
+        if (target == null)
             return;
 
         Constants.DrawDebugLine(target.transform.position, this.transform.position);

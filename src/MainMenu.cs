@@ -367,6 +367,10 @@ public class MainMenu : MonoBehaviour
 				default:
 					ServerCallHandler.PrintMessageInLog("Network error: " + message);
 					leaderboardStatus = -1;
+					if (isShowingConnectingForLeaderboard) {
+						isShowingConnectingForLeaderboard = false;
+						HideConnectingScreen ();
+					}
 					break;
 			}
 		});
@@ -721,8 +725,8 @@ public class MainMenu : MonoBehaviour
 			GAManager.LogDesignEvent ("MainMenuScreen:PlayButtonMainMenu:ShipArea");
 			
 		} else if (currentView == MainMenu.View.LEVELSSERIAL) {
-			// loadingEnergy is set for the 3 second delay before the scene loads, so a second
-			// press cannot start another mission.
+			// loadingEnergy is set from the mission start request until the scene loads, so a
+			// second press cannot start another mission.
 			if (loadingEnergy) {
 				return;
 			}
@@ -895,15 +899,18 @@ public class MainMenu : MonoBehaviour
 	/// energy shows the error screen, and retrying there repeats this whole call.
 	/// </summary>
 	private void LoadGameAfterAllChecks() {
+		loadingEnergy = true;
 		ServerCallHandler.SyncMissionStart(this, EnergyManager.EnergyValue, HealthManager.HealthValue, 3.0f, 1, Constants.Selected_Level, delegate(ServerConstants.ResponceStatusCodes code, string msg) {
 			switch (code) {
 			case ServerConstants.ResponceStatusCodes.Success:
 				AllChecksSuccessfullLoadGameplay();
 				break;
 			case ServerConstants.ResponceStatusCodes.NotEnoughEnergy:
+				loadingEnergy = false;
 				OnEnergyPressed();
 				break;
 			default:
+				loadingEnergy = false;
 				errorScreen.ShowErrorScreen(msg, delegate {
 					LoadGameAfterAllChecks();
 				});
@@ -919,7 +926,6 @@ public class MainMenu : MonoBehaviour
 		Methods.playSound (energyConsumedSound);
 		ReduceEnergyWithAnim ();
 		Invoke ("loadGameplayScene", 3f);
-		loadingEnergy = true;
 	}
 	
 	/// <summary>

@@ -28,6 +28,7 @@ public class PromoScreenScript : MonoBehaviour
 	/// This default is replaced from the saved expiry before the timer starts.
 	/// </summary>
 	private int promoTimer = 12*60*60;
+	private Action inAppCanceled;
 	// Use this for initialization
 	void Start () {
 
@@ -150,13 +151,17 @@ public class PromoScreenScript : MonoBehaviour
 		GAManager.LogDesignEvent(Constants.IAPEventFlowString);
 
 		int gunMoveCounter = (int)Constants.discountedWeaponInfo.id - 1;
-		// The server takes the 1-based weapon id. The local unlock and coin change only happen on
-		// Success.
+		// The server takes the 1-based weapon id. The local unlock and the change to coins or cash
+		// (by the gun's price type) only happen on Success.
 		ServerCallHandler.BuyWeapon (this, gunMoveCounter + 1, 1, (ServerConstants.ResponceStatusCodes code, string msg, int itemID) => {
 			switch(code) {
 			case ServerConstants.ResponceStatusCodes.Success:
 				Constants.setIsGunUnLocked(gunMoveCounter + 1, true);
-				Constants.decrementPlayerCoins ((int) Constants.discountedWeaponInfo.discountedbuyingAmount);
+				if (STATCONSTANTS.gunPurchasePriceType[gunMoveCounter] == 2) {
+					Constants.decrementPlayerCoins ((int) Constants.discountedWeaponInfo.discountedbuyingAmount);
+				} else {
+					Constants.incrementPlayerCash (-(int) Constants.discountedWeaponInfo.discountedbuyingAmount);
+				}
 				mainmenu.reloadCash();
 				store.PlayGunBuySound();
 				ConfirmHide(true);
@@ -256,10 +261,13 @@ public class PromoScreenScript : MonoBehaviour
 			else
 				store.IAPScreen.SendMessage ("Offer12bSelected");
 		}
-		// A handler is added on every call and never removed, so repeated shortfalls open the
-		// store once per past call.
-		InAppHandler.InAppCanceled += () => {
+		// One handler at a time: an earlier attempt's is replaced, and this one removes itself when
+		// it runs, so a cancel opens the store once.
+		InAppHandler.InAppCanceled -= inAppCanceled;
+		inAppCanceled = () => {
+			InAppHandler.InAppCanceled -= inAppCanceled;
 			openInapp();
 		};
+		InAppHandler.InAppCanceled += inAppCanceled;
 	}
 }

@@ -495,19 +495,18 @@ public class ShipController : MonoBehaviour
             if (DriftValue > chainBias)
             {
 
-                // Quaternion x and y components are passed as if they were Euler angles. Only z,
-                // the roll target of ±10 degrees, has real effect.
-                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localRotation.x, ship.localRotation.y, -10f));
+                // The hull keeps its pitch and yaw; only z, the roll target of ±10 degrees, changes.
+                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localEulerAngles.x, ship.localEulerAngles.y, -10f));
                 ship.localRotation = Quaternion.Lerp(ship.localRotation, lerpRotation, Time.deltaTime * DriftSpeed);
             }
             else if (DriftValue < -0.1f)
             {
-                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localRotation.x, ship.localRotation.y, 10f));
+                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localEulerAngles.x, ship.localEulerAngles.y, 10f));
                 ship.localRotation = Quaternion.Lerp(ship.localRotation, lerpRotation, Time.deltaTime * DriftSpeed);
             }
             else
             {
-                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localRotation.x, ship.localRotation.y, 0));
+                Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localEulerAngles.x, ship.localEulerAngles.y, 0));
                 ship.localRotation = Quaternion.Lerp(ship.localRotation, lerpRotation, Time.deltaTime * DriftSpeed);
             }
 

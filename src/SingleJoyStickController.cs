@@ -56,8 +56,7 @@ public class SingleJoyStickController : MonoBehaviour
         }
     }
     /// <summary>
-    /// ResetControls calls this again, which adds the handlers a second time without removing the
-    /// first ones.
+    /// ResetControls removes the handlers before it calls this again, so each is added once.
     /// </summary>
     void OnEnable()
     {
@@ -86,6 +85,7 @@ public class SingleJoyStickController : MonoBehaviour
     }
     public void ResetControls()
     {
+        OnDisable();
         OnEnable();
     }
     void OnMove(Vector3 dragVector)
@@ -177,7 +177,7 @@ public class SingleJoyStickController : MonoBehaviour
                             }
                         }
                         // lift off, reset
-                        if (myFingerId == touch.fingerId && touch.phase == TouchPhase.Ended)
+                        if (myFingerId == touch.fingerId && (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
                         {
                             isMouseDown = false;
                             myFingerId = -1;

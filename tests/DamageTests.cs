@@ -77,6 +77,8 @@ public class DamageTests : GameTest
 		Ai (1).canGoForHelp = Ai (2).canGoForHelp = true;
 		Ai (2).batchId = 1;
 		Assert.Equal (new[] { false, false }, CallForHelp (5));
+		// A unit of a helping tag without an AIController is passed over.
+		Scenes.Make ("Helicopter").tag = Constants.TANK3D_TAG_AIRATTACK;
 		PlayerPrefs.SetInt ("CinematicPlayed", 1);
 		Assert.Equal (new[] { true, false }, CallForHelp (5));
 		caller.helperIsDifferentBatch = true;

@@ -92,6 +92,8 @@ public class MenuTests : GameTest
 		Press ("OnPlayButtonPressed");
 		Assert.Equal (MainMenu.View.LEVELSSERIAL, M.currentView);
 		Press ("Level2");
+		// Pressed twice before the server answers, one mission starts.
+		Scenes.Menu.Press ("OnPlayButtonPressed");
 		Press ("OnPlayButtonPressed", 0.2f);
 		Assert.Equal (12, PreferenceManager.getAirGunDamage (0));
 		Assert.True (M.sparks.activeSelf);

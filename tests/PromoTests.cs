@@ -48,6 +48,10 @@ public class PromoTests : GameTest
 		Assert.True (M.isIAPView && Shown (M.IAPScreen) && Iap.coinOffers.activeSelf && !Iap.cashOffers.activeSelf);
 		Assert.False (Constants.getIsGunUnLocked (5));
 		Press ("onBACK");
+		// A second cancelled attempt opens the store once more, not once per attempt.
+		Press ("OnBuyPressed_Old");
+		Assert.Equal (2, Upsight.requests.FindAll (r => r == "content iap_open").Count);
+		Press ("onBACK");
 		Constants.discountedWeaponInfo = new Constants.WeaponBO (6, "Storm", 15000, 9000);
 		InAppHandler.TestAnswerPaid = true;
 		Press ("OnBuyPressed_Old");
@@ -55,5 +59,11 @@ public class PromoTests : GameTest
 		Assert.True (Iap.cashOffers.activeSelf && !Iap.coinOffers.activeSelf);
 		Assert.Equal ("21000", M.cashCurrency.text);
 		Assert.False (M.isIAPView);
+		// Now covered, the cash-priced gun is paid in cash.
+		int gold = ServerPreference.GetGold ();
+		Press ("OnBuyPressed_Old");
+		Assert.True (Constants.getIsGunUnLocked (6));
+		Assert.Equal ("12000", M.cashCurrency.text);
+		Assert.Equal (gold, ServerPreference.GetGold ());
 	}
 }

@@ -95,6 +95,9 @@ public class ShipTests : GameTest
 		Assert.Equal (-30f, s.leftBack.steerAngle, 2);
 		Assert.Equal (0f, s.leftFront.steerAngle);
 		Assert.Equal (0.5f, s.toFollow.transform.eulerAngles.y, 2);
+		// The turret finger cancelled by the system is let go like a lifted one.
+		Touch (new Touch (0, new Vector2 (350, 300), TouchPhase.Moved), new Touch (1, new Vector2 (1220, 300), TouchPhase.Canceled));
+		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("ERROR"));
 		typeof (PlayerAttributesLoader).GetField ("isSingleJoystick", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
 		ShipLevel l = ShipLevel1 ();
 		s = l.player;

@@ -169,5 +169,14 @@ public class WeaponTests : GameTest
 		Assert.True (player.health < 93 && (93 - player.health) % 3 == 0);
 		Assert.Equal (0f, gun.SmallGunModel.transform.eulerAngles.y, 1);
 		Assert.Equal (90f, look.transform.eulerAngles.y, 1);
+		// With the player gone the gun and LookAtScript wait, and take up the next player.
+		Object.Destroy (l.player.transform.parent.gameObject);
+		Frames (2);
+		Assert.DoesNotContain (Host.Log, s => s.StartsWith ("ERROR"));
+		GameObject next = Scenes.Make ("Player");
+		next.tag = "Player";
+		next.transform.position = new Vector3 (-10, 0, 10);
+		Frames (1);
+		Assert.Equal (0f, look.transform.eulerAngles.y, 1);
 	}
 }
