@@ -51,6 +51,8 @@ public class AirStrikeJet : MonoBehaviour {
 		}
 		else
 		{
+			// Update stops here, so the removal is scheduled once, not every frame.
+			enabled = false;
 			Invoke("disableAircraft",10);
 		}
 	}
