@@ -137,9 +137,9 @@ public class HealthController : MonoBehaviour
 				}
 
 				if (base.gameObject.CompareTag (Constants.TANK3D_TAG_AIRATTACK)) {
-						bool parent = !(GetComponentInChildren<AIController> () == null);
+						bool hasAI = !(GetComponentInChildren<AIController> () == null);
 						if (health <= 0) {
-								if (parent && GetComponentInChildren<AIController> ().canCallForHelp) {
+								if (hasAI && GetComponentInChildren<AIController> ().canCallForHelp) {
 										Debug.Log ("calling for help");
 										callHelpingNPC ();
 								}
@@ -148,7 +148,7 @@ public class HealthController : MonoBehaviour
 								if (hits > 2)
 										Constants.EnemiesThatTookMoreThanTwoHits++;
 								
-						} else if (parent && health <= GetComponentInChildren<AIController> ().minHealthForHelp && GetComponentInChildren<AIController> ().canCallForHelp) {
+						} else if (hasAI && health <= GetComponentInChildren<AIController> ().minHealthForHelp && GetComponentInChildren<AIController> ().canCallForHelp) {
 								Debug.Log ("calling for help");
 								callHelpingNPC ();
 						}
@@ -371,10 +371,10 @@ public class HealthController : MonoBehaviour
 						}
 				}
 
-				int minRange = -10;
-				int maxRange = 10;
-				int minRangex = -10;
-				int maxRangex = 10;
+				int xMin = -10;
+				int xMax = 10;
+				int zMin = -10;
+				int zMax = 10;
 
 				// The gun and turret each come loose at most once, because a Rigidbody is added
 				// only if missing. They get a random horizontal impulse from -10 to 9 (integer
@@ -382,13 +382,13 @@ public class HealthController : MonoBehaviour
 				if (gun != null && gun.GetComponent<Rigidbody> () == null) {
 						gun.AddComponent<Rigidbody> ();
 						Physics.IgnoreCollision (gun.AddComponent<BoxCollider> (), transform.collider);
-						forceVectorGun.Set (Random.Range (minRange, maxRange), forceVectorGun.y, Random.Range (minRangex, maxRangex));
+						forceVectorGun.Set (Random.Range (xMin, xMax), forceVectorGun.y, Random.Range (zMin, zMax));
 						gun.rigidbody.AddForce (forceVectorGun, ForceMode.Impulse);
 				}
 				if (turret != null && turret.GetComponent<Rigidbody> () == null) {
 						turret.AddComponent<Rigidbody> ();
 						Physics.IgnoreCollision (turret.AddComponent<BoxCollider> (), transform.collider);
-						forceVectorTurret.Set (Random.Range (minRange, maxRange), forceVectorTurret.y, Random.Range (minRangex, maxRangex));
+						forceVectorTurret.Set (Random.Range (xMin, xMax), forceVectorTurret.y, Random.Range (zMin, zMax));
 						turret.rigidbody.AddForce (forceVectorTurret, ForceMode.Impulse);
 				}
 				// The object is removed TimeToReclaim (5 s) after death, unless it was already

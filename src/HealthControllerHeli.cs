@@ -351,8 +351,7 @@ public class HealthControllerHeli : MonoBehaviour {
         {
             case EnemyType.TANK:
                 Destroy(transform.FindChild("AIController").gameObject);
-                NavMeshAgent agent1 = GetComponent<NavMeshAgent>();
-                Destroy(agent1);
+                Destroy(GetComponent<NavMeshAgent>());
 
                 StartCoroutine("showExplosion");
 
@@ -375,8 +374,7 @@ public class HealthControllerHeli : MonoBehaviour {
 
             case EnemyType.JEEP:
                 Destroy(transform.FindChild("AIController").gameObject);
-                NavMeshAgent agent = GetComponent<NavMeshAgent>();
-                Destroy(agent);
+                Destroy(GetComponent<NavMeshAgent>());
 
 				Debug.Log("Jeep Jump");
 				gameObject.GetComponent<jumpAndFall>().jump();
@@ -388,7 +386,7 @@ public class HealthControllerHeli : MonoBehaviour {
 
             case EnemyType.LAND_TURRET:
                 StartCoroutine("showExplosion");
-                if(!gameObject.transform.gameObject.name.Equals("AirCarrier"))
+                if(!gameObject.name.Equals("AirCarrier"))
                 {
                     Destroy(transform.FindChild("AIController").gameObject);
                 }
@@ -400,14 +398,12 @@ public class HealthControllerHeli : MonoBehaviour {
                     tc.enabled = false;
                 }                
                 gameObject.GetComponent<ShipController>().enabled = false;
-                NavMeshAgent agent2 = GetComponent<NavMeshAgent>();
-                Destroy(agent2);
+                Destroy(GetComponent<NavMeshAgent>());
                 break;
 
 			case EnemyType.SHIP:
                 Destroy(transform.FindChild("AIController").gameObject);
-                NavMeshAgent agent3 = GetComponent<NavMeshAgent>();
-                Destroy(agent3);
+                Destroy(GetComponent<NavMeshAgent>());
                 LeanTween.rotateLocal(gameObject, gameObject.transform.localRotation.eulerAngles  + new Vector3(-25, 0, 0), 4.5f);
                 LeanTween.moveLocalY(gameObject, -3.4f, 4.9f).setEase(LeanTweenType.easeInQuart);
 				// The ship's collider is turned off so it no longer takes hits while sinking.
@@ -415,8 +411,7 @@ public class HealthControllerHeli : MonoBehaviour {
                 break;
             case EnemyType.SOLDIER:
                 Destroy(transform.FindChild("AIController").gameObject);
-                NavMeshAgent agent5 = GetComponent<NavMeshAgent>();
-                Destroy(agent5);
+                Destroy(GetComponent<NavMeshAgent>());
 				gameObject.GetComponent<ShipController>().enabled = false;
 				gameObject.GetComponentInChildren<LookAtScript>().enabled = false;
 
@@ -424,8 +419,7 @@ public class HealthControllerHeli : MonoBehaviour {
 
             case EnemyType.TOWER:
                 Destroy(transform.FindChild("AIController").gameObject);
-                NavMeshAgent agent4 = GetComponent<NavMeshAgent>();
-                Destroy(agent4);
+                Destroy(GetComponent<NavMeshAgent>());
                 StartCoroutine("showExplosion");
 
                 break;
@@ -433,14 +427,7 @@ public class HealthControllerHeli : MonoBehaviour {
 
         Debug.Log("^^^^Killed enemy with XP^^^^:" + XP);
 
-        if (enemyType != EnemyType.BUILDING)
-        {
-            Debug.LogError("H");
-        }
-        else
-        {
-            Debug.LogError("H");
-        }
+        Debug.LogError("H");
         for(int i = 0; i < toBlackenOnDeath.Length; i++)
             for(int j = 0; j < toBlackenOnDeath[i].materials.Length; j++)
                 toBlackenOnDeath[i].materials[j].color = deadColor;
@@ -465,13 +452,13 @@ public class HealthControllerHeli : MonoBehaviour {
             }
 
             RocketController[] rockets = GetComponentsInChildren<RocketController>();
-            foreach (RocketController ps in rockets)
+            foreach (RocketController rocket in rockets)
             {
-                ps.gameObject.SetActive(false);
+                rocket.gameObject.SetActive(false);
             }
-            foreach (GameObject ps in ObjectsToDisable)
+            foreach (GameObject go in ObjectsToDisable)
             {
-                ps.SetActive(false);
+                go.SetActive(false);
             }
         }
         // Parts fly off with a random horizontal impulse from -10 to 9 on x and z, keeping the set
