@@ -69,7 +69,6 @@ public class AIController : MonoBehaviour
 
     Collider target;
     Camera MainCamera;
-    private int temp;
 
     /// <summary>
     /// Clearing target lets OnTriggerStay pick up the next courier or player that stays inside the

@@ -33,7 +33,7 @@ public class GuidedRocketScriptEnemy : RocketScript {
     {
         // Starting at infinity means the first candidate is always accepted. If no courier or
         // player exists, target stays null and the rocket is not steered.
-        var TRACKING_SQR_RADIUS = float.PositiveInfinity;
+        var nearestSqrDistance = float.PositiveInfinity;
         // find courriers trucks
         var courriers = GameObject.FindGameObjectsWithTag(Constants.TANK3D_TAG_COURRIER);
         var _players = GameObject.FindGameObjectsWithTag(Constants.TANK3D_TAG_PLAYER);
@@ -51,9 +51,9 @@ public class GuidedRocketScriptEnemy : RocketScript {
         foreach (GameObject go in _list)
         {
             float distanceSquared = (go.transform.position - transform.position).sqrMagnitude;
-            if (distanceSquared < TRACKING_SQR_RADIUS)
+            if (distanceSquared < nearestSqrDistance)
             {
-                TRACKING_SQR_RADIUS = distanceSquared;
+                nearestSqrDistance = distanceSquared;
                 target = go.transform;
             }
         }

@@ -21,7 +21,7 @@ public class PowerMineScript : MonoBehaviour
 	
 	private int minePowerLevel;
 	
-	private float MINE_RADIUS	= MINE_DEFAULT_RADIUS;
+	private float mineRadius	= MINE_DEFAULT_RADIUS;
 	
 	private int rows;
 	private bool[,] minesStatus;
@@ -52,7 +52,7 @@ public class PowerMineScript : MonoBehaviour
 		
 		Vector3 _playerPos = player.transform.position;
 		float rad = 0.0f;
-		MINE_RADIUS = MINE_DEFAULT_RADIUS;
+		mineRadius = MINE_DEFAULT_RADIUS;
 		float damage = BASE_MINE_DAMAGE;
 		for (int rowCount = 0; rowCount < rows; rowCount++){
 			for (int cellCount = 0; cellCount < TOTAL_MINES; cellCount++){
@@ -62,8 +62,8 @@ public class PowerMineScript : MonoBehaviour
 					minesStatus[rowCount, cellCount] = true;
 					
 					rad = angle * (Mathf.PI / 180);
-					mpX = _playerPos.x + MINE_RADIUS * Mathf.Cos (rad);
-					mpZ = _playerPos.z  + MINE_RADIUS * Mathf.Sin (rad);
+					mpX = _playerPos.x + mineRadius * Mathf.Cos (rad);
+					mpZ = _playerPos.z  + mineRadius * Mathf.Sin (rad);
 						
 					Vector3 pos = new Vector3(mpX, _playerPos.y, mpZ);
 					
@@ -79,7 +79,7 @@ public class PowerMineScript : MonoBehaviour
 			// Each ring is turned half a step (12 degrees) and pushed 3 units further out, so
 			// mines in neighbouring rings are offset.
 			angle += angleStep / 2.0f;
-			MINE_RADIUS += 3.0f;
+			mineRadius += MINE_POS_STEP;
 		}
 	}
 
