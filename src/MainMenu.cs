@@ -934,7 +934,7 @@ public class MainMenu : MonoBehaviour
 	/// </summary>
 	private void ReduceEnergyWithAnim() {
 		StopCoroutine ("UpdateEnergyRoutine");
-		mEnergyBar.updateBar ((float)EnergyManager.EnergyValue - 1.0f);
+		mEnergyBar.updateBar (EnergyManager.EnergyValue - 1.0f);
 		GameObject obj = energyBars [((int)EnergyManager.EnergyValue) - 1].transform.GetChild (0).gameObject;
 		obj.SetActive (true);
 		sparks.SetActive (true);
@@ -1264,7 +1264,7 @@ public class MainMenu : MonoBehaviour
 						reloadCash ();
 						OnEnergyRefillCanceled ();
 						Methods.playSound (energyRefillSound);
-						mEnergyBar.updateBar ((float)EnergyManager.EnergyValue);
+						mEnergyBar.updateBar (EnergyManager.EnergyValue);
 						break;
 					default:
 						errorScreen.ShowErrorScreen(msg, delegate {

@@ -75,12 +75,10 @@ public class PromoScreenScript : MonoBehaviour
 		yield return new WaitForSeconds(1.0f);
 		promoTimer--;
 		int secs = promoTimer;
-		int hours = (int)(secs/3600);
 		secs %= 3600;
-		int min = (int) secs/60;
+		int min = secs/60;
 		int sec = secs % 60;
-		// Only minutes and seconds are shown. The hours are computed but left off, which is fine
-		// while the offer lasts one hour.
+		// Only minutes and seconds are shown, which is fine while the offer lasts one hour.
 		promoButton.GetComponentInChildren<TextMesh>().text = min.ToString("D2") + ":" + sec.ToString("D2");
 		if(promoTimer <= 0){
 			promoButton.SetActive(false);

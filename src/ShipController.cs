@@ -77,7 +77,7 @@ public class ShipController : MonoBehaviour
             // calling Start again would lower them further.
             GetComponent<NavMeshAgent>().baseOffset -= 5f;
         }
-        CameraObject = FindObjectOfType(typeof(SmoothFollow)) as SmoothFollow;
+        CameraObject = FindObjectOfType<SmoothFollow>();
 
         // Stream speed => Start
         Transform[] allChildren = GetComponentsInChildren<Transform>();
@@ -422,10 +422,8 @@ public class ShipController : MonoBehaviour
         // degrees.
         if (change.x > 0.1 || change.x < -0.1)
         {
-            float streetAngle = change.x;
-
-            leftBack.steerAngle = streetAngle * -t_streerAngle;
-            rightBack.steerAngle = streetAngle * -t_streerAngle;
+            leftBack.steerAngle = change.x * -t_streerAngle;
+            rightBack.steerAngle = change.x * -t_streerAngle;
         }
         else
         {
@@ -499,7 +497,7 @@ public class ShipController : MonoBehaviour
                 Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localEulerAngles.x, ship.localEulerAngles.y, -10f));
                 ship.localRotation = Quaternion.Lerp(ship.localRotation, lerpRotation, Time.deltaTime * DriftSpeed);
             }
-            else if (DriftValue < -0.1f)
+            else if (DriftValue < -chainBias)
             {
                 Quaternion lerpRotation = Quaternion.Euler(new Vector3(ship.localEulerAngles.x, ship.localEulerAngles.y, 10f));
                 ship.localRotation = Quaternion.Lerp(ship.localRotation, lerpRotation, Time.deltaTime * DriftSpeed);

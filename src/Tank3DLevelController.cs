@@ -42,7 +42,6 @@ public class Tank3DLevelController : MonoBehaviour {
 		// looked up by tag.
 		yield return new WaitForFixedUpdate();
 		
-		GameObject testTank=  GameObject.FindGameObjectWithTag(Constants.TANK3D_TAG_PLAYER);
 		playerHealthController = GameObject.FindGameObjectWithTag(Constants.TANK3D_TAG_PLAYER).GetComponent<HealthController>();
 		playerHealthController.onDeath += new System.Action(playerDied);
 		GameObject[] enemies = GameObject.FindGameObjectsWithTag(Constants.TANK3D_TAG_ENEMY);
