@@ -25,7 +25,7 @@ public class DamageTests : GameTest
 		return h;
 	}
 
-	[Fact] // G9: an enemy's hits move its slider and bar; its death pays cash and coins, blackens, strips and removes the wreck
+	[Fact] // an enemy's hits move its slider and bar; its death pays cash and coins, blackens, strips and removes the wreck
 	public void G9_EnemyHitAndDeath ()
 	{
 		L = ShipLevel1 (3);
@@ -115,7 +115,7 @@ public class DamageTests : GameTest
 		Assert.False (ship.collider.enabled);
 	}
 
-	[Fact] // G10: the AirCarrier boss kills its guns, explodes its parts a second apart, pays and stops firing; the heli player's death
+	[Fact] // the AirCarrier boss kills its guns, explodes its parts a second apart, pays and stops firing; the heli player's death
 	public void G10_AirCarrierAndPlayerDeath ()
 	{
 		L = ShipLevel1 (3);
@@ -180,7 +180,7 @@ public class DamageTests : GameTest
 		Assert.True (building.transform.position.y < -1.9f);
 	}
 
-	[Fact] // G11: the player's pooled bullet damages all within 10 units and goes back to the pool on a hit or its timeout; an enemy gun fires it again and it hits the player
+	[Fact] // the player's pooled bullet damages all within 10 units and goes back to the pool on a hit or its timeout; an enemy gun fires it again and it hits the player
 	public void G11_Bullets ()
 	{
 		L = ShipLevel1 (3);

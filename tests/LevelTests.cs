@@ -14,7 +14,7 @@ public class LevelTests : GameTest
 		return Host.Log.Contains (line);
 	}
 
-	[Fact] // G12: the ship level counts its enemies, shows kills on the HUD, fails when the player dies and succeeds when all are dead
+	[Fact] // the ship level counts its enemies, shows kills on the HUD, fails when the player dies and succeeds when all are dead
 	public void G12_ShipLevelFlow ()
 	{
 		Load ("ShipLevel1", 3);
@@ -58,7 +58,7 @@ public class LevelTests : GameTest
 		Assert.False (courier.GetComponent<NavMeshAgent> ().enabled);
 	}
 
-	[Fact] // G13: the intro helicopter circles, flies to the player, lowers the camera, then turns on the player and the level
+	[Fact] // the intro helicopter circles, flies to the player, lowers the camera, then turns on the player and the level
 	public void G13_IntroHandsOverToLevel ()
 	{
 		Load ("ShipLevel1", 0);
@@ -86,7 +86,7 @@ public class LevelTests : GameTest
 		Assert.Equal ("0/3", l.hud.enemyCountText.text);
 	}
 
-	[Fact] // G14: sounds play and stop by the sound switch; the arrows show one more at each step, then all hide
+	[Fact] // sounds play and stop by the sound switch; the arrows show one more at each step, then all hide
 	public void G14_SoundAndArrows ()
 	{
 		Load ("ShipLevel1", 1);
@@ -117,7 +117,7 @@ public class LevelTests : GameTest
 		Assert.True (arrows.Arrows [2].gameObject.activeSelf);
 	}
 
-	[Fact] // G15: the tank's skid steering gives each side its torque, halves it past top speed, and fires its turrets
+	[Fact] // the tank's skid steering gives each side its torque, halves it past top speed, and fires its turrets
 	public void G15_TankSteersAndFires ()
 	{
 		Load ("ShipLevel1", 1);
@@ -146,7 +146,7 @@ public class LevelTests : GameTest
 		Assert.Single (Object.FindObjectsOfType (typeof (RocketScript)));
 	}
 
-	[Fact] // G16: the menu's Upsight manager starts the ad service; AdManager.ShowPHContent sends placements unless ads were removed
+	[Fact] // the menu's Upsight manager starts the ad service; AdManager.ShowPHContent sends placements unless ads were removed
 	public void G16_Ads ()
 	{
 		Load ("MainMenu");

@@ -1,4 +1,4 @@
-// The main menu's jobs (M1 to M13) and the rules they rest on, run from the menu scene as a player presses.
+// The main menu's screens and the rules they rest on, run from the menu scene as a player presses.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -36,7 +36,7 @@ public class MenuTests : GameTest
 		return M.isIAPView && Shown (M.IAPScreen) && Iap.coinOffers.activeSelf == coins && Iap.cashOffers.activeSelf != coins;
 	}
 
-	[Fact] // M1: level and bar, currencies, switches, free episode two, level-up, kills and silent sign-in from the saved state
+	[Fact] // level and bar, currencies, switches, free episode two, level-up, kills and silent sign-in from the saved state
 	public void Start_ShowsSavedState ()
 	{
 		ServerPreference.SetXP (6625);
@@ -63,7 +63,7 @@ public class MenuTests : GameTest
 		Assert.False (M.SigIn_Btn.activeSelf);
 	}
 
-	[Fact] // M1 rule: back from gameplay by Next the menu goes on to the gun area; back from the tutorial it opens the store, back key held
+	[Fact] // back from gameplay by Next the menu goes on to the gun area; back from the tutorial it opens the store, back key held
 	public void Start_ComingBackFromGameplayOrTutorial ()
 	{
 		PlayerPrefs.SetInt ("TutorialShown", 1);
@@ -80,7 +80,7 @@ public class MenuTests : GameTest
 		Assert.False (Host.QuitCalled);
 	}
 
-	[Fact] // M2: START, gun area, level select, Level2 (3 open), Play: upgrades sent, mission started, energy spent, LoadingScene aims at ShipLevel2
+	[Fact] // START, gun area, level select, Level2 (3 open), Play: upgrades sent, mission started, energy spent, LoadingScene aims at ShipLevel2
 	public void Play_GoesThroughLevelSelectToTheChosenLevel ()
 	{
 		PlayerPrefs.SetInt ("CinematicPlayed", 1);
@@ -102,7 +102,7 @@ public class MenuTests : GameTest
 		Assert.Equal (9f, EnergyManager.EnergyValue);
 	}
 
-	[Fact] // M2 rule: the before-play tutorial's Play starts level 1 at once; a fresh player goes to the cinematic first
+	[Fact] // the before-play tutorial's Play starts level 1 at once; a fresh player goes to the cinematic first
 	public void Play_TutorialShortcutGoesToCinematics ()
 	{
 		Tank3DBeforePlayTutorial.GoToGameplay = true;
@@ -116,7 +116,7 @@ public class MenuTests : GameTest
 		Assert.Equal (9f, EnergyManager.EnergyValue);
 	}
 
-	[Fact] // M2 rule: with no energy, Play at the level select opens the energy panel and starts nothing
+	[Fact] // with no energy, Play at the level select opens the energy panel and starts nothing
 	public void Play_WithoutEnergyOpensEnergyPanel ()
 	{
 		for (int i = 0; i < 10; i++)
@@ -130,7 +130,7 @@ public class MenuTests : GameTest
 		Assert.Equal ("MainMenu", Application.loadedLevelName);
 	}
 
-	[Fact] // M3: Escape closes the purchase screen and clears isIAPView, so the next Escape works again (START quits)
+	[Fact] // Escape closes the purchase screen and clears isIAPView, so the next Escape works again (START quits)
 	public void Back_ClosesPurchaseScreenThenQuits ()
 	{
 		Menu ();
@@ -144,7 +144,7 @@ public class MenuTests : GameTest
 		Assert.True (Host.QuitCalled);
 	}
 
-	[Fact] // M3 rule: overlays close first (energy, health, leaderboard, purchase screen), then views; ignored under the lock and while disabled
+	[Fact] // overlays close first (energy, health, leaderboard, purchase screen), then views; ignored under the lock and while disabled
 	public void Back_OverlaysFirstThenViews ()
 	{
 		Menu ();
@@ -174,7 +174,7 @@ public class MenuTests : GameTest
 		Assert.True (Host.QuitCalled);
 	}
 
-	[Fact] // M3 rule: SetIgnoreInput counts its locks, clamped at zero, so extra releases cannot cancel a later lock
+	[Fact] // SetIgnoreInput counts its locks, clamped at zero, so extra releases cannot cancel a later lock
 	public void IgnoreInput_CountsAndClampsAtZero ()
 	{
 		Menu ();
@@ -190,7 +190,7 @@ public class MenuTests : GameTest
 		Assert.True (Host.QuitCalled);
 	}
 
-	[Fact] // M4: sounds, music and notifications switch and are saved; music stops and starts
+	[Fact] // sounds, music and notifications switch and are saved; music stops and starts
 	public void Options_SwitchSaveAndPlayMusic ()
 	{
 		Menu ();
@@ -210,7 +210,7 @@ public class MenuTests : GameTest
 		Assert.True (music.isPlaying && PreferenceManager.getMusicStatus ());
 	}
 
-	[Fact] // M5: energy and health refills for 10 coins through the server; with too few coins the store's coin offers open
+	[Fact] // energy and health refills for 10 coins through the server; with too few coins the store's coin offers open
 	public void Refill_BuysWithCoinsOrOpensPurchaseScreen ()
 	{
 		EnergyManager.UseEnergy ();
@@ -234,7 +234,7 @@ public class MenuTests : GameTest
 		Assert.False (Shown (M.Energy));
 	}
 
-	[Fact] // M5 rules: a full bar does nothing; a server error opens the error screen, whose retry repeats the refill
+	[Fact] // a full bar does nothing; a server error opens the error screen, whose retry repeats the refill
 	public void Refill_FullBarIgnoredAndErrorRetried ()
 	{
 		Menu ();
@@ -255,7 +255,7 @@ public class MenuTests : GameTest
 		Assert.Equal (10, ServerPreference.GetGold ());
 	}
 
-	[Fact] // M6: the leaderboard loads at the start (band, kill points, ranking) and opens; after a failed load it opens on the monthly view
+	[Fact] // the leaderboard loads at the start (band, kill points, ranking) and opens; after a failed load it opens on the monthly view
 	public void Leaderboard_LoadsAndOpens ()
 	{
 		Constants.CachedServerData_GangBO.killPoints = 2000;
@@ -274,7 +274,7 @@ public class MenuTests : GameTest
 		Assert.False (view.newsView.activeSelf);
 	}
 
-	[Fact] // M6 rule: the first band met from the best down (1%, 5%, 20%, 50%, else 100%); a count of 0 shows 100%
+	[Fact] // the first band met from the best down (1%, 5%, 20%, 50%, else 100%); a count of 0 shows 100%
 	public void Leaderboard_Bands ()
 	{
 		Menu ();
@@ -288,7 +288,7 @@ public class MenuTests : GameTest
 		Assert.Equal ("100%", M.position.text);
 	}
 
-	[Fact] // M7: short of gold the purchase screen opens; with 500 gold episode two unlocks at 7000 XP and the level buttons are rebuilt
+	[Fact] // short of gold the purchase screen opens; with 500 gold episode two unlocks at 7000 XP and the level buttons are rebuilt
 	public void EpisodeTwo_PaidUnlock ()
 	{
 		Menu ();
@@ -308,7 +308,7 @@ public class MenuTests : GameTest
 		Assert.False (Level (12).isUnlocked);
 	}
 
-	[Fact] // M8: the flagged level-up screen; Continue adds 1 gold and shows rate-us to an unrated player above level 1
+	[Fact] // the flagged level-up screen; Continue adds 1 gold and shows rate-us to an unrated player above level 1
 	public void LevelUp_ContinueAddsGoldAndAsksRating ()
 	{
 		ServerPreference.SetXP (360);
@@ -324,7 +324,7 @@ public class MenuTests : GameTest
 		Assert.True (M.RateUs.gameObject.activeSelf && Shown (M.RateUs));
 	}
 
-	[Fact] // M9: store button, equip state of the shown gun, upgrade sections (sent only with cash), upgrade view, levels section
+	[Fact] // store button, equip state of the shown gun, upgrade sections (sent only with cash), upgrade view, levels section
 	public void Store_EquipUpgradeAndSections ()
 	{
 		Menu ();
@@ -358,7 +358,7 @@ public class MenuTests : GameTest
 		Assert.True (Shown (M.LevelsMain));
 	}
 
-	[Fact] // M10: the serial hunts of episodes 1 to 4 (level select); the random hunt (level -1, gun area) played on to its ship level
+	[Fact] // the serial hunts of episodes 1 to 4 (level select); the random hunt (level -1, gun area) played on to its ship level
 	public void Hunts_RandomAndSerial ()
 	{
 		PlayerPrefs.SetInt ("CinematicPlayed", 1);
@@ -384,7 +384,7 @@ public class MenuTests : GameTest
 		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("ERROR"));
 	}
 
-	[Fact] // M11: offers, ad coins and ad cash open the purchase screen; remove ads and restore go to billing (unpaid, then paid)
+	[Fact] // offers, ad coins and ad cash open the purchase screen; remove ads and restore go to billing (unpaid, then paid)
 	public void Purchases_OpenScreenAndGoToBilling ()
 	{
 		Menu ();
@@ -402,7 +402,7 @@ public class MenuTests : GameTest
 		Assert.True (PreferenceManager.AdsRemoved);
 	}
 
-	[Fact] // M12: Login signs in, is saved, hides the sign-in button and loads achievements; achievements shown
+	[Fact] // Login signs in, is saved, hides the sign-in button and loads achievements; achievements shown
 	public void SignIn_AndAchievements ()
 	{
 		Menu ();
@@ -415,7 +415,7 @@ public class MenuTests : GameTest
 		Assert.Contains (Host.Log, l => l.StartsWith ("Achievements unlocked"));
 	}
 
-	[Fact] // M13: each frame the energy and health bars and their texts follow the saved values
+	[Fact] // each frame the energy and health bars and their texts follow the saved values
 	public void Bars_FollowEnergyAndHealth ()
 	{
 		Menu ();
@@ -433,7 +433,7 @@ public class MenuTests : GameTest
 		Assert.Equal ("refills automatically in 30 minutes", M.healthTime.text);
 	}
 
-	[Fact] // M13 rule: bar i is lit when i + 1 <= value (none at 0); health is ten times its share, so 0.95 lights nine bars
+	[Fact] // bar i is lit when i + 1 <= value (none at 0); health is ten times its share, so 0.95 lights nine bars
 	public void Bars_Mapping ()
 	{
 		Menu ();

@@ -1,4 +1,4 @@
-// The promo offer (P1) as the menu scene joins PromoScreenScript, MainMenu, the store and the purchase screen.
+// The promo offer as the menu scene joins PromoScreenScript, MainMenu, the store and the purchase screen.
 using System;
 using UnityEngine;
 using Xunit;
@@ -15,7 +15,7 @@ public class PromoTests : GameTest
 		Load ("MainMenu", 60);
 	}
 
-	[Fact] // P1: the offer shows once with its one-hour timer and countdown; Buy through the server, a failure retried, unlocks and charges
+	[Fact] // the offer shows once with its one-hour timer and countdown; Buy through the server, a failure retried, unlocks and charges
 	public void Promo_ShowsOnceAndBuysThroughServer ()
 	{
 		ServerPreference.AddGold (40);
@@ -39,7 +39,7 @@ public class PromoTests : GameTest
 		Assert.True (Scenes.Menu.store.ButtonquipGun.activeSelf);
 	}
 
-	[Fact] // P1 rule: short of gold or cash the smallest covering offer is bought; its cancel opens the store on that currency, a paid one not
+	[Fact] // short of gold or cash the smallest covering offer is bought; its cancel opens the store on that currency, a paid one not
 	public void Promo_ShortfallPicksSmallestCoveringOffer ()
 	{
 		MenuAfterPromoPlay ();

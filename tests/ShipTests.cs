@@ -1,4 +1,4 @@
-// The player's ship in a ship level: loadout, keyboard, joysticks and turrets (G1-G4).
+// The player's ship in a ship level: loadout, keyboard, joysticks and turrets.
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -34,7 +34,7 @@ public class ShipTests : GameTest
 		Touch (new Touch (0, new Vector2 (300 + 100 * x, 300 + 100 * y), TouchPhase.Moved));
 	}
 
-	[Fact] // G1: the selected ship with its saved stats, the promo ship on a promo retry, the single joystick
+	[Fact] // the selected ship with its saved stats, the promo ship on a promo retry, the single joystick
 	public void LoadoutTurnsOnTheSelectedShipWithItsStats ()
 	{
 		PreferenceManager.setSelectedGun (3);
@@ -52,7 +52,7 @@ public class ShipTests : GameTest
 		Assert.Same (ShipLevel1 ().ships [4], Scenes.Level.player.gameObject);
 	}
 
-	[Fact] // G2: arrows set the wheels' torque per side, release idles, A and D turn the turret, Space fires and shakes the camera
+	[Fact] // arrows set the wheels' torque per side, release idles, A and D turn the turret, Space fires and shakes the camera
 	public void KeyboardDrivesTurnsAndFires ()
 	{
 		ShipController s = ShipLevel1 ().player;
@@ -83,7 +83,7 @@ public class ShipTests : GameTest
 		Assert.NotEqual (rest, holder.localPosition);
 	}
 
-	[Fact] // G3: the single stick drives, steers and a second finger turns the turret; the twin sticks drive and turn it
+	[Fact] // the single stick drives, steers and a second finger turns the turret; the twin sticks drive and turn it
 	public void JoysticksDriveAndTurnTheTurret ()
 	{
 		ShipController s = ShipLevel1 ().player;
@@ -106,7 +106,7 @@ public class ShipTests : GameTest
 		Assert.Equal (1f, s.toFollow.transform.eulerAngles.y, 2);
 	}
 
-	[Fact] // G3 rule: the twin sticks' dead zones (drive force 20, forward 50, turret 30 across) and the single stick's steering dead zone
+	[Fact] // the twin sticks' dead zones (drive force 20, forward 50, turret 30 across) and the single stick's steering dead zone
 	public void JoystickDeadZones ()
 	{
 		typeof (PlayerAttributesLoader).GetField ("isSingleJoystick", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
@@ -125,7 +125,7 @@ public class ShipTests : GameTest
 		Assert.InRange (s.leftFront.motorTorque, 2510f, 2515f);
 	}
 
-	[Fact] // G3 rule: ControlChanged brakes against the wheels' spin and cuts the torque at top speed forward and half of it in reverse
+	[Fact] // ControlChanged brakes against the wheels' spin and cuts the torque at top speed forward and half of it in reverse
 	public void StickBrakesAgainstSpinAndCutsAtTopSpeed ()
 	{
 		ShipController s = ShipLevel1 ().player;
@@ -143,7 +143,7 @@ public class ShipTests : GameTest
 		Assert.Equal (0f, s.leftFront.motorTorque);
 	}
 
-	[Fact] // G4 (issue 5): Space fires each turret 0.2 s apart, the rockets fly and hit, the enemies die and their rewards are added
+	[Fact] // Space fires each turret 0.2 s apart, the rockets fly and hit, the enemies die and their rewards are added
 	public void SpaceFiresTurretsThatKillTheEnemiesForRewards ()
 	{
 		ShipLevel l = ShipLevel1 ();

@@ -1,4 +1,4 @@
-// Guided rockets, the air strike, mines and the enemies' guns in a ship level (G5-G8).
+// Guided rockets, the air strike, mines and the enemies' guns in a ship level.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -41,7 +41,7 @@ public class WeaponTests : GameTest
 		return l;
 	}
 
-	[Fact] // G5: the ship's guided turret fires a homing rocket that locks on the visible helicopter first and hits it; the enemy's chases the nearest courier
+	[Fact] // the ship's guided turret fires a homing rocket that locks on the visible helicopter first and hits it; the enemy's chases the nearest courier
 	public void GuidedRocketsLockAndHome ()
 	{
 		ShipLevel l = ShipLevel1 ();
@@ -55,7 +55,7 @@ public class WeaponTests : GameTest
 		Assert.All (l.enemies, e => Assert.Equal (30f, e.health));
 	}
 
-	[Fact] // G5 rule: a helicopter out of range or out of view is passed over for the last visible ship, and a ship set deep is never locked
+	[Fact] // a helicopter out of range or out of view is passed over for the last visible ship, and a ship set deep is never locked
 	public void GuidedRocketLockOnPriority ()
 	{
 		ShipLevel l = ShipLevel1 ();
@@ -70,7 +70,7 @@ public class WeaponTests : GameTest
 		Assert.True (Aim (r.transform, l.enemies [1].transform.position) > 0.999f);
 	}
 
-	[Fact] // G6: three jets go to the three nearest enemies; each takes the blast once
+	[Fact] // three jets go to the three nearest enemies; each takes the blast once
 	public void AirStrikeHitsEachEnemyOnce ()
 	{
 		ShipLevel l = ShipLevel1 ();
@@ -84,7 +84,7 @@ public class WeaponTests : GameTest
 		Assert.All (l.enemies, e => Assert.Equal (60, e.health));
 	}
 
-	[Fact] // G7: a ring of 15 pooled mines round the player; a recycled mine's slot is refilled in place; reset takes them all back
+	[Fact] // a ring of 15 pooled mines round the player; a recycled mine's slot is refilled in place; reset takes them all back
 	public void MinesAreLaidRefilledAndReset ()
 	{
 		PowerMineScript p = ShipLevel1 ().mines;
@@ -109,7 +109,7 @@ public class WeaponTests : GameTest
 		Assert.Equal (15, Mines ().Count);
 	}
 
-	[Fact] // G7 rule: three rings from mines level LV_AIRSTRIKE_2 and five from LV_AIRSTRIKE_3, each 3 units further out and 6 stronger
+	[Fact] // three rings from mines level LV_AIRSTRIKE_2 and five from LV_AIRSTRIKE_3, each 3 units further out and 6 stronger
 	public void MineRingsGrowWithTheMinesLevel ()
 	{
 		PlayerPrefs.SetInt ("MinesLevel", Constants.LV_AIRSTRIKE_2);
@@ -126,7 +126,7 @@ public class WeaponTests : GameTest
 		Assert.Equal (15, Mines ().FindAll (m => Mathf.Abs (m.transform.position.magnitude - 22) < 0.01f && m.Damage == 39).Count);
 	}
 
-	[Fact] // G8: enemies steer, turn their turrets to the player and hit it; a land turret, a gun and a LookAtScript aim at the player and fire
+	[Fact] // enemies steer, turn their turrets to the player and hit it; a land turret, a gun and a LookAtScript aim at the player and fire
 	public void EnemiesAimAtThePlayerAndFire ()
 	{
 		ShipLevel l = ShipLevel1 ();
