@@ -128,12 +128,7 @@ public class NewStoreScript : MonoBehaviour
 		ServerCallHandler.BuyWeapon (this, gun, 0, delegate(ServerConstants.ResponceStatusCodes code, string msg, int itemID) {
 			switch (code) {
 			case ServerConstants.ResponceStatusCodes.Success:
-				int price = STATCONSTANTS.gunPurchasePrice [gun - 1];
-				if (STATCONSTANTS.gunPurchasePriceType [gun - 1] == 2) {
-					Constants.decrementPlayerCoins (price);
-				} else {
-					Constants.incrementPlayerCash (-price);
-				}
+				PayGunPrice (gun - 1, STATCONSTANTS.gunPurchasePrice [gun - 1]);
 				Constants.setIsGunUnLocked (gun, true);
 				mainMenu.reloadCash ();
 				PlayGunBuySound ();
@@ -150,6 +145,18 @@ public class NewStoreScript : MonoBehaviour
 				break;
 			}
 		});
+	}
+	
+	/// <summary>
+	/// Takes price in the gun's own currency: coins for price type 2, cash otherwise.
+	/// </summary>
+	public static void PayGunPrice (int gunIndex, int price)
+	{
+		if (STATCONSTANTS.gunPurchasePriceType [gunIndex] == 2) {
+			Constants.decrementPlayerCoins (price);
+		} else {
+			Constants.incrementPlayerCash (-price);
+		}
 	}
 	
 	/// <summary>

@@ -155,11 +155,7 @@ public class PromoScreenScript : MonoBehaviour
 			switch(code) {
 			case ServerConstants.ResponceStatusCodes.Success:
 				Constants.setIsGunUnLocked(gunMoveCounter + 1, true);
-				if (STATCONSTANTS.gunPurchasePriceType[gunMoveCounter] == 2) {
-					Constants.decrementPlayerCoins ((int) Constants.discountedWeaponInfo.discountedbuyingAmount);
-				} else {
-					Constants.incrementPlayerCash (-(int) Constants.discountedWeaponInfo.discountedbuyingAmount);
-				}
+				NewStoreScript.PayGunPrice (gunMoveCounter, (int) Constants.discountedWeaponInfo.discountedbuyingAmount);
 				mainmenu.reloadCash();
 				store.PlayGunBuySound();
 				ConfirmHide(true);
