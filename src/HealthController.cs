@@ -137,9 +137,8 @@ public class HealthController : MonoBehaviour
 				}
 
 				if (base.gameObject.CompareTag (Constants.TANK3D_TAG_AIRATTACK)) {
-						bool hasAI = !(GetComponentInChildren<AIController> () == null);
 						if (health <= 0) {
-								if (hasAI && GetComponentInChildren<AIController> ().canCallForHelp) {
+								if (aiController && GetComponentInChildren<AIController> ().canCallForHelp) {
 										Debug.Log ("calling for help");
 										callHelpingNPC ();
 								}
@@ -148,7 +147,7 @@ public class HealthController : MonoBehaviour
 								if (hits > 2)
 										Constants.EnemiesThatTookMoreThanTwoHits++;
 								
-						} else if (hasAI && health <= GetComponentInChildren<AIController> ().minHealthForHelp && GetComponentInChildren<AIController> ().canCallForHelp) {
+						} else if (aiController && health <= GetComponentInChildren<AIController> ().minHealthForHelp && GetComponentInChildren<AIController> ().canCallForHelp) {
 								Debug.Log ("calling for help");
 								callHelpingNPC ();
 						}
